@@ -1,0 +1,22 @@
+/*
+ * The game's log calls, handed on to Unity's Debug log.
+ */
+using UnityEngine;
+
+public static class Logger
+{
+    public static void Log(object message)
+    {
+        Debug.Log(message);
+    }
+
+    public static void LogWarning(object message)
+    {
+        Debug.LogWarning(message);
+    }
+
+    public static void LogError(object message)
+    {
+        Debug.LogError(message);
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * The names under which GuiRootPanelLoader registers each loaded GUI panel in GameUIPanels.
+ */
+public enum PanelName
+{
+    Main_Menu_Panel,
+    Main_Menu_Plus_Panel,
+    Options_Panel,
+    Credits_Panel,
+    Mission_Panel,
+    Ingame_Panel,
+    Pause_Panel,
+    Finish_Panel,
+    Moving_Elements_Panel,
+    Swiper_Or_Tap_Panel
+}

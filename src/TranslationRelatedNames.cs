@@ -1,0 +1,6 @@
+/*
+ * The namespace of the translation helpers; the scripts only name it in using directives.
+ */
+namespace TranslationRelatedNames
+{
+}

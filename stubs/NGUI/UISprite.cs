@@ -1,0 +1,7 @@
+// Stand-in for NGUI's UISprite: a widget that names its atlas sprite.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	public string spriteName;
+}
