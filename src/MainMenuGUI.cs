@@ -1673,6 +1673,7 @@ public class MainMenuGUI : MonoBehaviour
 				break;
 			}
 			productTypeForBuy = type;
+			ChangePaintJobToBuy ();
 			OpenPopup();
 		}
 	}

@@ -1,5 +1,6 @@
 /*
- * The names under which GuiRootPanelLoader registers each loaded GUI panel in GameUIPanels.
+ * The names under which GuiRootPanelLoader registers each loaded GUI panel in GameUIPanels; the
+ * last three name panels that only the views register.
  */
 public enum PanelName
 {
@@ -12,5 +13,8 @@ public enum PanelName
     Pause_Panel,
     Finish_Panel,
     Moving_Elements_Panel,
-    Swiper_Or_Tap_Panel
+    Swiper_Or_Tap_Panel,
+    LeaderBoard_Panel,
+    Buy_Panel,
+    Message_Panel
 }

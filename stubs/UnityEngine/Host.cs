@@ -171,7 +171,7 @@ namespace UnityEngine
             foreach (Component c in go.components)
             {
                 if (c is UILabel label) sb.Append(" \"").Append(label.text).Append('"');
-                if (c is UISprite sprite) sb.Append(" sprite=").Append(sprite.spriteName);
+                if (c is UISprite sprite && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" sprite=").Append(sprite.spriteName);
                 if (c is UIWidget widget) sb.Append(" alpha=").Append(widget.alpha.ToString("0.##", CultureInfo.InvariantCulture));
                 if (c is UIProgressBar bar) sb.Append(" value=").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture));
             }

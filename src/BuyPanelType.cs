@@ -1,0 +1,8 @@
+/*
+ * What the buy panel sells.
+ */
+public enum BuyPanelType
+{
+    CarUpgrade,
+    NightRace
+}

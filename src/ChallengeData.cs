@@ -1,0 +1,6 @@
+/*
+ * A challenge chosen to race against; Social only holds the selected one.
+ */
+public class ChallengeData
+{
+}
