@@ -1,6 +1,6 @@
 /*
  * The names under which GuiRootPanelLoader registers each loaded GUI panel in GameUIPanels; the
- * last three name panels that only the views register.
+ * last four name panels that only the views register.
  */
 public enum PanelName
 {
@@ -16,5 +16,6 @@ public enum PanelName
     Swiper_Or_Tap_Panel,
     LeaderBoard_Panel,
     Buy_Panel,
-    Message_Panel
+    Message_Panel,
+    Debug_Panel
 }

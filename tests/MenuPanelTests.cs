@@ -213,4 +213,53 @@ public class MenuPanelTests : MenuTest
         Tap(Options + "/Back", 3);
         Assert.Equal(Host.Find(Header + "/OptionsIn").transform.localPosition, options.localPosition);
     }
+
+    const string NightRace = Menu + "/Main Widget/MenuButtons/NightRace";
+    const string BuyPanel = Gui + "/Buy_Panel/BuyWidget";
+
+    [Fact]
+    public void TheDayRaceButtonCountsTheRaceAndLoadsTheGameThroughLoading()
+    {
+        StartGame();
+        Assert.True(Host.Tap(Menu + "/Main Widget/MenuButtons/Race"));
+        Assert.Equal(1, Profile.Data.playerStat.races_before_buy_newcar);
+        for (int i = 0; i < 120 && Application.loadedLevelName == "Main Menu"; i++) Host.Frame();
+        Assert.Equal("Loading", Application.loadedLevelName);
+        Host.Wait(0.5f);
+        Assert.Equal("Game", Application.loadedLevelName);
+        Assert.False(GameMode.Instance.nightRaceConfig.nightRace);
+    }
+
+    [Fact]
+    public void TheNightRaceButtonSellsTheEntryOnlyWhenOpenAndAffordable()
+    {
+        StartGame(p => p.total.coins = 300);
+        Assert.True(Host.Find(NightRace + "/Icon").GetComponent<TweenScale>().enabled);
+        string countdown = Text(NightRace + "/Countdown");
+        Tap(NightRace);
+        Assert.True(Shown(BuyPanel));
+        Assert.False(Host.Find(BuyPanel + "/Buy").GetComponent<BoxCollider>().enabled);
+        Assert.Equal("You need 200 more coins to enter the night race.", Text(BuyPanel + "/Description"));
+        Assert.Matches(@"^\d+:\d\d:\d\d$", countdown);
+        Tap(BuyPanel + "/Cancel");
+
+        Profile.Data.total.coins = 800;
+        Tap(NightRace);
+        Assert.Equal("500", Text(BuyPanel + "/Price"));
+        Tap(BuyPanel + "/Buy");
+        Assert.Equal(300, Profile.Data.total.coins);
+        Assert.Equal(1, Profile.Data.nightRace.attemptsToday);
+        Assert.Equal("Game Night", Application.loadedLevelName);
+        Assert.True(GameMode.Instance.nightRaceConfig.nightRace);
+    }
+
+    [Fact]
+    public void NoNightRaceIsSoldAfterTodaysAttempt()
+    {
+        StartGame(p => { p.total.coins = 800; p.nightRace.attemptsToday = 1; p.nightRace.day = System.DateTime.Now.ToString("yyyy-MM-dd"); });
+        Assert.False(Host.Find(NightRace + "/Icon").GetComponent<TweenScale>().enabled);
+        Tap(NightRace);
+        Assert.False(Host.Find(BuyPanel + "/Buy").GetComponent<BoxCollider>().enabled);
+        Assert.StartsWith("The night race is not open now", Text(BuyPanel + "/Description"));
+    }
 }
