@@ -40,6 +40,11 @@ public class MainMenuPlusController : MonoBehaviour
         upgradeWidgetController.gameObject.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        MainMenuGUI.selectedCarEvent -= SelectedCar;
+    }
+
     /// <summary>
     /// Unowned cars hide the button. The ownership check uses the event's car, while the index
     /// comes from selectedCarID. The tier is selectedCarID / 10 plus the car's tierIncrement: ID 23

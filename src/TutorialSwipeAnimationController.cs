@@ -40,7 +40,7 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 
 	/// <summary>
 	/// Both events start as empty delegates, so raising them never meets null; every instance
-	/// subscribes to them in Awake.
+	/// subscribes to them in Awake and leaves them when destroyed.
 	/// </summary>
 	public static System.Action<int> CarSelectedEvent = delegate {};
 
@@ -74,6 +74,12 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 		newCar = Profile.Instance.data.tutorialData.newCar;
 		CarSelectedEvent += CarSelected;
 		TuningSwipeEvent += TuningSwipe;
+	}
+
+	void OnDestroy ()
+	{
+		CarSelectedEvent -= CarSelected;
+		TuningSwipeEvent -= TuningSwipe;
 	}
 
 	void Start()

@@ -5,27 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RaceTests : MenuTest
+public class RaceTests : RaceTest
 {
-    protected const string Gui = "/Race/GUI";
-
-    /// <summary>From the menu's day race button into a running race.</summary>
-    protected static void StartRace(Action<ProfileData> change = null)
-    {
-        StartGame(p => { p.playerSetup.swipe_control = 1; if (change != null) change(p); });
-        Tap(Menu + "/Main Widget/MenuButtons/Race", 2);
-        Assert.Equal("Game", Application.loadedLevelName);
-    }
-
-    protected static void StartNightRace(int seed)
-    {
-        StartGame(p => p.playerSetup.swipe_control = 1);
-        Profile.Instance.SetNightRace(true, seed, 0);
-        LevelLoader.LoadLevel(LevelLoader.GameNight);
-        Host.Wait(1);
-        Assert.Equal("Game Night", Application.loadedLevelName);
-    }
-
     [Fact]
     public void ARaceStartsAfterTheControlIsChosen()
     {
@@ -59,12 +40,6 @@ public class RaceTests : MenuTest
         StartRace();
         Assert.False(Shown(Gui + "/Swiper_Or_Tap_Panel/ControlWidget"));
         Assert.Equal(GameMode.eState.ingame, GameMode.Instance.state);
-    }
-
-    static IEnumerable<Transform> Placed(string name)
-    {
-        foreach (Transform t in Host.Find("/Race/SpawnManager").transform)
-            if (t.name == name + "(Clone)") yield return t;
     }
 
     [Fact]
