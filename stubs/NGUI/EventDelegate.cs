@@ -44,15 +44,6 @@ public class EventDelegate
 		set { mOneShot = value; }
 	}
 
-	public bool isValid
-	{
-		get
-		{
-			if (mCachedCallback != null) return !IsDestroyed(mCachedCallback.Target);
-			return target != null && !string.IsNullOrEmpty(methodName);
-		}
-	}
-
 	// A Unity object that was destroyed: still referenced, but equal to null.
 	static bool IsDestroyed(object o)
 	{

@@ -16,12 +16,6 @@ public static class Localization
 		return mDictionary.TryGetValue(key, out value) ? value : key;
 	}
 
-	/// <summary>Forgets the loaded strings; the next Get reads the file again.</summary>
-	public static void Reset()
-	{
-		mDictionary = null;
-	}
-
 	static void Load()
 	{
 		mDictionary = new Dictionary<string, string>();

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
 
 	public Method method = Method.Linear;
@@ -19,13 +19,6 @@ public abstract class UITweener : MonoBehaviour
 	[NonSerialized] float mDirection = 1f;
 	[NonSerialized] bool mStarted;
 	[NonSerialized] float mDelayLeft;
-
-	/// <summary>How far the tween has gone, 0..1 (before easing).</summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
 
 	/// <summary>Back to the start: factor 0, start value applied; the tween stays enabled or not as it was.</summary>
 	public void ResetToBeginning()
@@ -130,20 +123,7 @@ public abstract class UITweener : MonoBehaviour
 			case Method.EaseIn: return 1f - MathF.Cos(f * MathF.PI * 0.5f);
 			case Method.EaseOut: return MathF.Sin(f * MathF.PI * 0.5f);
 			case Method.EaseInOut: return 0.5f - 0.5f * MathF.Cos(f * MathF.PI);
-			case Method.BounceIn: return 1f - Bounce(1f - f);
-			case Method.BounceOut: return Bounce(f);
 			default: return f;
 		}
-	}
-
-	// A ball dropped at 0 that lands at 1 and bounces three times on the way.
-	static float Bounce(float f)
-	{
-		const float k = 7.5625f;
-		if (f < 1f / 2.75f) return k * f * f;
-		if (f < 2f / 2.75f) { f -= 1.5f / 2.75f; return k * f * f + 0.75f; }
-		if (f < 2.5f / 2.75f) { f -= 2.25f / 2.75f; return k * f * f + 0.9375f; }
-		f -= 2.625f / 2.75f;
-		return k * f * f + 0.984375f;
 	}
 }

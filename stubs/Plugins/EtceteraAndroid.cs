@@ -14,11 +14,4 @@ public static class EtceteraAndroid
 		immersiveModeCalls++;
 		Debug.Log("EtceteraAndroid: immersive mode " + (shouldEnable ? "on" : "off"));
 	}
-
-	/// <summary>Forgets what was recorded.</summary>
-	public static void Reset()
-	{
-		immersiveMode = false;
-		immersiveModeCalls = 0;
-	}
 }

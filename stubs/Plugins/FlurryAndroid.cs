@@ -44,12 +44,4 @@ public static class FlurryAndroid
 			foreach (KeyValuePair<string, string> p in parameters) text += " " + p.Key + "=" + p.Value;
 		Debug.Log(text);
 	}
-
-	/// <summary>Forgets the session and the events.</summary>
-	public static void Reset()
-	{
-		sessionApiKey = null;
-		sessionStarts = 0;
-		events.Clear();
-	}
 }

@@ -87,16 +87,4 @@ public static class PlayGameServices
 	{
 		signedInPlayerId = userId ?? "";
 	}
-
-	/// <summary>Signs out and forgets everything recorded.</summary>
-	public static void Reset()
-	{
-		signedInPlayerId = null;
-		authenticateCalls = 0;
-		reloadCalls = 0;
-		showAchievementsCalls = 0;
-		showLeaderboardsCalls = 0;
-		submittedScores.Clear();
-		unlockedAchievements.Clear();
-	}
 }

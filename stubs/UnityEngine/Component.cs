@@ -22,12 +22,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -48,8 +45,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledField && gameObjectField.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -67,7 +62,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { World.StopCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { World.StopCoroutine(this, routine); }
     }
 
     public class YieldInstruction { }
@@ -75,7 +69,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;

@@ -101,11 +101,7 @@ namespace UnityEngine
             return c;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
-
-        private void SendMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
             bool received = false;
@@ -115,7 +111,7 @@ namespace UnityEngine
                 MethodInfo m = World.FindMethod(c.GetType(), methodName);
                 if (m == null) continue;
                 received = true;
-                object[] args = m.GetParameters().Length == 0 ? null : new[] { hasValue ? value : null };
+                object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
                 World.Invoke(c, m, args);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)

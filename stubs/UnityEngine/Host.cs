@@ -33,7 +33,6 @@ namespace UnityEngine
             Input.keysDown.Clear();
             pendingKeys.Clear();
             Application.levelName = "";
-            Application.level = -1;
             Application.quitRequested = false;
             Application.openedUrls.Clear();
             Placeholders.cache.Clear();

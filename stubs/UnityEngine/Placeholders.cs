@@ -10,11 +10,7 @@ namespace UnityEngine
 {
     public class Texture : Object { }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { }
-    }
+    public class Texture2D : Texture { }
 
     public class AudioClip : Object { }
 

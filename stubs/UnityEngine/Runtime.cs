@@ -22,9 +22,7 @@ namespace UnityEngine
         public static float time { get { return timeField; } }
         public static float deltaTime { get { return deltaField; } }
         public static float unscaledDeltaTime { get { return unscaledDeltaField; } }
-        public static float realtimeSinceStartup { get { return unscaledTimeField; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get { return frame; } }
 
         public static float timeScale
         {
@@ -33,7 +31,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -44,12 +42,10 @@ namespace UnityEngine
     public static class Application
     {
         internal static string levelName = "";
-        internal static int level = -1;
         internal static bool quitRequested;
         internal static readonly List<string> openedUrls = new List<string>();
 
         public static string loadedLevelName { get { return levelName; } }
-        public static int loadedLevel { get { return level; } }
         public static void LoadLevel(int index) { World.pendingLevel = index; }
         public static void Quit() { quitRequested = true; }
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
@@ -127,14 +123,12 @@ namespace UnityEngine
     public static class QualitySettings
     {
         private static int level = 2;
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
     }
 
     public static class SystemInfo
     {
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 
     /// <summary>

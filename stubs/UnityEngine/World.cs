@@ -201,7 +201,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -211,12 +211,6 @@ namespace UnityEngine
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine co)
         {
             if (co != null && co.owner == owner) co.done = true;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines)
-                if (co.owner == owner && co.routine == routine) co.done = true;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
@@ -328,7 +322,6 @@ namespace UnityEngine
                 if (!root.dontDestroyOnLoad && !root.destroyed) DestroyNow(root);
             string name = ViewLoader.SceneName(index);
             Application.levelName = name;
-            Application.level = index;
             List<GameObject> sceneRoots = ViewLoader.LoadScene(name);
             foreach (GameObject root in sceneRoots)
             {
