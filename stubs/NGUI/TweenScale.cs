@@ -10,18 +10,4 @@ public class TweenScale : UITweener
 	{
 		transform.localScale = from * (1f - factor) + to * factor;
 	}
-
-	/// <summary>Scales go from its current scale to scale; a duration of 0 or less sets it at once.</summary>
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-	{
-		TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
-		comp.from = go.transform.localScale;
-		comp.to = scale;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
 }
