@@ -128,7 +128,7 @@ public class MenuPanelTests : MenuTest
             using (TcpClient client = listener.AcceptTcpClient())
             {
                 NetworkStream stream = client.GetStream();
-                stream.Read(new byte[4096], 0, 4096);
+                new StreamReader(stream).ReadLine();
                 byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " X\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok");
                 stream.Write(answer, 0, answer.Length);
             }
