@@ -168,6 +168,9 @@ public class MenuPanelTests : MenuTest
         Social.Instance.ShowLeaderboards();
         Assert.Equal(1, PlayGameServices.showLeaderboardsCalls);
         Assert.True(Social.Instance.IsLoggedIn());
+        int signIns = PlayGameServices.authenticateCalls;
+        Social.Instance.LogIn();
+        Assert.Equal(signIns + 1, PlayGameServices.authenticateCalls);
     }
 
     [Fact]
