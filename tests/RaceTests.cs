@@ -53,6 +53,7 @@ public class RaceTests : RaceTest
         Assert.Equal(20f, spawn.getTrafficSpeed(4));
 
         var cars = new HashSet<CarPhysics>();
+        var framesBehind = new Dictionary<CarPhysics, int>();
         var milestones = new HashSet<Transform>(Placed("Milestone"));
         var markers = new Dictionary<Transform, string>();
         var milestoneDistances = new List<float>();
@@ -64,7 +65,9 @@ public class RaceTests : RaceTest
             foreach (CarPhysics car in spawn.enemies)
             {
                 cars.Add(car);
-                Assert.True(car.trans.position.z > carZ - 205f);
+                // Removal takes one car a lane a frame, so a car may stay behind for a moment.
+                framesBehind[car] = car.trans.position.z < carZ - 200f ? framesBehind.GetValueOrDefault(car) + 1 : 0;
+                Assert.True(framesBehind[car] < 30);
                 Assert.InRange(car.GetComponent<PopulationGroup>().lane.index, 1, 4);
             }
             foreach (Transform m in Placed("Milestone"))
