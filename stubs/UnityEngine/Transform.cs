@@ -41,17 +41,18 @@ namespace UnityEngine
 
         private static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
+        /// <summary>Setting it keeps the world position and scale, as Unity's parent setter does.</summary>
         public Transform parent
         {
             get { return parentField; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
         public Transform root { get { return parentField == null ? this : parentField.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
-        public void SetParent(Transform newParent, bool worldPositionStays = true)
+        private void SetParent(Transform newParent)
         {
             if (newParent == parentField) return;
             Vector3 worldPos = position, worldScale = lossyScale;
@@ -61,12 +62,9 @@ namespace UnityEngine
             parentField = newParent;
             if (newParent != null) newParent.children.Add(this);
             else if (gameObject.live) World.AddRoot(gameObject);
-            if (worldPositionStays)
-            {
-                position = worldPos;
-                Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-                localScaleField = new Vector3(Divide(worldScale.x, ps.x), Divide(worldScale.y, ps.y), Divide(worldScale.z, ps.z));
-            }
+            position = worldPos;
+            Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+            localScaleField = new Vector3(Divide(worldScale.x, ps.x), Divide(worldScale.y, ps.y), Divide(worldScale.z, ps.z));
             bool nowActive = gameObject.activeInHierarchy;
             if (!wasActive && nowActive) World.Activate(gameObject);
             else if (wasActive && !nowActive) World.Deactivate(gameObject);
