@@ -3,6 +3,7 @@
  * one command a line, until the end of input or Application.Quit:
  *   press PATH        a tap on the object at PATH
  *   swipe PATH DX     a horizontal swipe of DX on the object at PATH
+ *   touch X [TOX]     a touch on the screen at x (0..1280) that slides to TOX (a tap without it)
  *   key NAME          that key is down on the next frame (Escape is Android's back key)
  *   wait SECONDS      run frames of 1/60 s for that long
  *   show [PATH]       print the active objects under PATH with each widget's text, sprite and alpha
@@ -35,6 +36,10 @@ public static class Program
                     if (!Host.Swipe(argument.Substring(0, last), float.Parse(argument.Substring(last + 1), CultureInfo.InvariantCulture)))
                         Console.WriteLine("nothing to swipe at " + argument.Substring(0, last));
                     break;
+                case "touch":
+                    string[] xs = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    Host.Touch(float.Parse(xs[0], CultureInfo.InvariantCulture), float.Parse(xs[xs.Length - 1], CultureInfo.InvariantCulture));
+                    break;
                 case "key":
                     Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
                     Host.Frame();
@@ -46,7 +51,7 @@ public static class Program
                     Console.Write(Host.Show(argument));
                     break;
                 default:
-                    Console.WriteLine("unknown command " + command + " (press, swipe, key, wait, show)");
+                    Console.WriteLine("unknown command " + command + " (press, swipe, touch, key, wait, show)");
                     break;
             }
         }

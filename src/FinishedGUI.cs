@@ -1,7 +1,10 @@
 /*
  * The results screen, on the Finish panel's main widget beside its FinishedWidgetController.
  * ShowResults (from GameMode.GameOver) fills in the race's distance in yards, its time and the
- * reason it ended, and brings in the main widget and the "FinishReason Widget". ClickMissions
+ * reason it ended, and brings in the main widget and the "FinishReason Widget"; its level-up ring
+ * draws the player's level as it was before the race, and when the race beats the best race the
+ * record confetti plays until the results go. LevelUp (from GameMode.GameOver) then fills the ring
+ * once for each mission that the race completed, one after the other. ClickMissions
  * sends the finish widget out and then opens the Mission panel and its MissionWidgetController
  * widget; ClickMissionsBack (from InGameResultsBackButton, which then shows the finish widget
  * again) closes the Mission panel and brings the reason back. ClickMainMenu returns to the menu.
@@ -22,6 +25,7 @@ public class FinishedGUI : MonoBehaviour
     public UILabel timeLabel;
 
     private FinishedWidgetController finishedWidgetController;
+    private RecordAnimation recordAnimation;
 
     private UIWidget finishReasonWidget
     {
@@ -32,22 +36,50 @@ public class FinishedGUI : MonoBehaviour
     {
         instance = this;
         finishedWidgetController = GetComponent<FinishedWidgetController>();
+        recordAnimation = GetComponent<RecordAnimation>();
     }
 
     public void ShowResults(GameMode.eGameOverReason reason)
     {
-        distanceLabel.text = Mathf.FloorToInt(GameMode.Instance.raceStats.distance * GameMode.YARD).ToString();
+        distanceLabel.text = GameMode.Instance.raceStats.yards.ToString();
         timeLabel.text = GUIRoot.FormatTime_2M_2S_1m(GameMode.Instance.raceStats.time);
         finishReasonWidget.GetComponentInChildren<UILabel>(true).text = Localization.Get("ResultsPanel.FinishReason." + reason);
 
         gameObject.SetActive(true);
         finishReasonWidget.gameObject.SetActive(true);
         finishedWidgetController.ShowWidget();
+
+        ProfileData data = Profile.Instance.data;
+        MissionDoneContainerLevelUpAnimation ring = MissionDoneContainerLevelUpAnimation.Instance;
+        ring.actualGuiLevelNumber = data.playerLevel;
+        ring.actualGuiCompletedMissionsCount = data.completedMissionsCount;
+        ring.actualGuiSliderValue = data.completedMissionsCount / (float)Profile.getRequirementsForNextLevel(data.playerLevel);
+        ring.Init();
+        if (GameMode.Instance.raceStats.distance > data.total.bestDistance)
+        {
+            recordAnimation.PlayConfettiFx();
+        }
+    }
+
+    public void LevelUp(int completedMissions)
+    {
+        StartCoroutine(FillLevelRing(completedMissions));
+    }
+
+    private IEnumerator FillLevelRing(int completedMissions)
+    {
+        for (int i = 0; i < completedMissions; i++)
+        {
+            MissionDoneContainerLevelUpAnimation.Instance.LevelUp();
+            // LevelUp fills the ring over 2 s by default; the next fill starts after it.
+            yield return new WaitForSeconds(2.1f);
+        }
     }
 
     public void ClickMissions()
     {
         SoundManager.PlayButtonTapSound();
+        recordAnimation.StopConfettiFx();
         finishReasonWidget.gameObject.SetActive(false);
         finishedWidgetController.HideWidget();
         StartCoroutine(OpenMissions());
@@ -74,6 +106,7 @@ public class FinishedGUI : MonoBehaviour
     public void ClickMainMenu()
     {
         SoundManager.PlayButtonTapSound();
+        recordAnimation.StopConfettiFx();
         LevelLoader.LoadLevel(LevelLoader.MainMenu);
     }
 }

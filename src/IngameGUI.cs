@@ -5,7 +5,11 @@
  * (state pause, time stopped, the Pause panel and its PauseWidgetController widget shown); called
  * again it sends the pause widget out, and Update resumes the race once the widget has gone.
  *
- * The view sets ingameWidget (the panel's IngameWidgetController, inactive at load). Start binds
+ * Update writes the race's distance in yards on distanceLabel and, in a night race, the share of
+ * its cars passed so far on the night race slider.
+ *
+ * The view sets ingameWidget (the panel's IngameWidgetController, inactive at load) and
+ * distanceLabel. Start binds
  * the pause button's UIButton onClick to PauseOrResumeButtonClicked, so the Moving Elements
  * panel's view gives that button a UIButton without an onClick of its own. The Ingame panel must
  * be listed before the Swiper Or Tap panel, whose ControlPanelController looks for this in Awake.
@@ -15,6 +19,7 @@ using UnityEngine;
 public class IngameGUI : MonoBehaviour
 {
     public IngameWidgetController ingameWidget;
+    public UILabel distanceLabel;
 
     private bool activeIngameGui;
     private PauseBTNAnim pauseButton;
@@ -100,6 +105,11 @@ public class IngameGUI : MonoBehaviour
 
     private void Update()
     {
+        distanceLabel.text = GameMode.Instance.raceStats.yards.ToString();
+        if (GameMode.Instance.nightRaceConfig.nightRace)
+        {
+            ingameWidget.nightRaceSlider.GetComponent<UISlider>().value = GameMode.Instance.raceStats.overtakes / (float)GameMode.Instance.NumberOfCars();
+        }
         // HideWidget deactivates the widget when its animation ends.
         if (resuming && !pauseWidget.gameObject.activeSelf)
         {

@@ -29,6 +29,37 @@ public static class MissionContainer
     }
 
     /// <summary>
+    /// Counts a race for the current missions: a mission done in one race completes when the
+    /// race's count reaches its target, the others add the count to their progress and complete
+    /// when that reaches it. Saved. Returns how many missions the race completed.
+    /// </summary>
+    public static int CountRace(GameMode.RaceStats race)
+    {
+        UpdateMissions(false);
+        int completed = 0;
+        for (int slot = 0; slot < 3; slot++)
+        {
+            Mission mission = currentMissions[slot];
+            if (mission == null)
+            {
+                continue;
+            }
+            float progress = race.Count(mission.task) + (mission.inOneRace ? 0f : mission.progress);
+            if (progress >= mission.target)
+            {
+                CompleteMission(slot);
+                completed++;
+            }
+            else if (!mission.inOneRace)
+            {
+                Profile.Data.missions.progress[slot] = progress;
+            }
+        }
+        Profile.Save();
+        return completed;
+    }
+
+    /// <summary>
     /// Completes the mission in that slot (0..2): it counts towards the next level, the player
     /// levels up when the requirement is met, and the slot takes the next mission. Saved.
     /// </summary>

@@ -17,6 +17,9 @@ public class PopulationGroup : MonoBehaviour
 
     [HideInInspector]
     public Lane lane;
+    /// <summary>The prefab it was made from.</summary>
+    [HideInInspector]
+    public GameObject prefab;
 
     public static PopulationGroup create(GameObject parent, float z, Lane lane, GameObject prefab)
     {
@@ -33,6 +36,7 @@ public class PopulationGroup : MonoBehaviour
 
         PopulationGroup group = o.GetComponent<PopulationGroup>();
         group.lane = lane;
+        group.prefab = prefab;
         lane.groups.Add(group);
         return group;
     }

@@ -12,6 +12,8 @@ public class ProfileData
     {
         public int coins;
         public float distance;
+        /// <summary>The longest race, in the unit of distance.</summary>
+        public float bestDistance;
     }
 
     [System.Serializable]

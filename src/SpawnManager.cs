@@ -145,12 +145,11 @@ public class SpawnManager : MonoBehaviour
 			// 20 and MAX 35 the step is 5 and lanes 1..4 run at 35, 30, 25, 20 (lane 0 gets 40).
 			// At least three lanes are needed for a nonzero divisor.
 			this.laneSpeed[i] = ENEMY_MAX - (i - 1) * ((ENEMY_MAX - ENEMY_MIN) / (this.num_lanes - 2));
+			// Every lane's first route segment begins startHeadroom ahead of the player.
+			this.fill[i] = GameMode.Instance.CarPos.z + this.startHeadroom;
 		}
 		this.lane = 1;
 		this.createMilestone(400f);
-		// The first route segment begins startHeadroom ahead of the player, after a milestone
-		// placed at z 400.
-		this.fill[this.lane] = GameMode.Instance.CarPos.z + this.startHeadroom;
 		
 		this.populateTrack();
 	}
@@ -243,6 +242,14 @@ public class SpawnManager : MonoBehaviour
 			this.lanes[j].advance(-shift.z);
 		}
 		this.refreshGroupBounds();
+	}
+
+	/// <summary>
+	/// True in a night race once the tier's number of cars has been created.
+	/// </summary>
+	public bool AllCarsCreated()
+	{
+		return this.nightRace && this.carsSpawned >= GameMode.Instance.NumberOfCars();
 	}
 
 	public CarPhysics GetFirstEnemy()

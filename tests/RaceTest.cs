@@ -16,13 +16,19 @@ public abstract class RaceTest : MenuTest
         Assert.Equal("Game", Application.loadedLevelName);
     }
 
-    protected static void StartNightRace(int seed)
+    protected static void StartNightRace(int seed, Action<ProfileData> change = null)
     {
-        StartGame(p => p.playerSetup.swipe_control = 1);
+        StartGame(p => { p.playerSetup.swipe_control = 1; if (change != null) change(p); });
         Profile.Instance.SetNightRace(true, seed, 0);
         LevelLoader.LoadLevel(LevelLoader.GameNight);
         Host.Wait(1);
         Assert.Equal("Game Night", Application.loadedLevelName);
+    }
+
+    /// <summary>Swipes the player's car that many lanes, to the left when negative.</summary>
+    protected static void Steer(int lanes)
+    {
+        for (int i = 0; i < Math.Abs(lanes); i++) Host.Touch(640f, lanes < 0 ? 440f : 840f);
     }
 
     protected static IEnumerable<Transform> Placed(string name)

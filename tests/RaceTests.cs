@@ -40,12 +40,16 @@ public class RaceTests : RaceTest
         StartRace();
         Assert.False(Shown(Gui + "/Swiper_Or_Tap_Panel/ControlWidget"));
         Assert.Equal(GameMode.eState.ingame, GameMode.Instance.state);
+        // No traffic car starts on top of the player's car.
+        Assert.DoesNotContain(SpawnManager.Instance.enemies, e => e.trans.position.z < GameMode.Instance.CarPos.z + 100f);
     }
 
     [Fact]
     public void TrafficFillsTheLanesMilestonesAndFriendsAndLeavesTheRoadBehind()
     {
-        StartRace();
+        // One engine level (top speed 60) in the lane without traffic.
+        StartRace(p => OwnedCar(11).engineLevel = 0.125f);
+        Steer(-2);
         SpawnManager spawn = SpawnManager.Instance;
         Scores.friendscores[0] = new List<Score> { new Score("f", "fay", 0, 600 * GameMode.YARD) };
         Social.friendScoresRefreshed();
@@ -129,6 +133,7 @@ public class RaceTests : RaceTest
     public void TrafficCarsGetNumbersColoursAndVinylsAndTheBlackCarTheRivalPaint()
     {
         StartRace();
+        Steer(-2);
         List<Color> colors = CarClasses.Instance.colors;
         bool black = false;
         for (int frame = 0; frame < 60 * 60 && !black; frame++)

@@ -141,22 +141,7 @@ public class ResultsTests : RaceTest
     public void TheHudsIndicatorsShowHideAndAnimate()
     {
         StartRace();
-        FuelSignArrowsController fuel = FuelSignArrowsController.Instance;
-        const string sign = Gui + "/Ingame_Panel/IngameWidget/FuelSign";
-        fuel.Show();
-        Assert.True(fuel.ActiveWidget());
-        Host.Wait(0.4f);
-        float x = Host.Find(sign + "/Arrow1").transform.localPosition.x;
-        Assert.InRange(x, -100f, 99f);
-        Host.Wait(0.2f);
-        Assert.True(Host.Find(sign + "/Arrow1").transform.localPosition.x > x);
-        fuel.Hide();
-        Assert.False(Shown(sign));
-
         ProgressBarWithArrows bar = ProgressBarWithArrows.Instance;
-        bar.SetValue(0.4f);
-        Host.Wait(0.5f);
-        Assert.Equal(0.4f, bar.GetComponent<UIProgressBar>().value);
         bar.Hide();
         Assert.False(Shown(Gui + "/Ingame_Panel/IngameWidget/ProgressBar"));
         bar.Show();

@@ -1,6 +1,6 @@
 /*
  * The engine host's part, which no script calls: boot scene 0, run frames of 1/60 s, deliver a
- * tap, a swipe or a key, find an object by path, print what is on screen, and reset everything
+ * tap, a swipe, a touch on the screen or a key, find an object by path, print what is on screen, and reset everything
  * between tests. The Player and the tests drive the game through it.
  */
 using System;
@@ -136,6 +136,18 @@ namespace UnityEngine
             }
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             return true;
+        }
+
+        /// <summary>A touch on the screen at x that slides to toX over six frames (a tap where they are equal).</summary>
+        public static void Touch(float x, float toX)
+        {
+            Input.touchDown = true;
+            for (int i = 0; i <= 6; i++)
+            {
+                Input.mousePosition = new Vector3(x + (toX - x) * i / 6f, 360f, 0f);
+                Input.touchUp = i == 6;
+                Frame();
+            }
         }
 
         public static void ApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }

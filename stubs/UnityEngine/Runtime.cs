@@ -1,5 +1,5 @@
 /*
- * Stand-ins for Unity's runtime services: Time, Input, Application, Resources, Debug,
+ * Stand-ins for Unity's runtime services: Time, Input, Screen, Application, Resources, Debug,
  * QualitySettings, SystemInfo, WWW and the inspector attributes. Settings come from environment
  * variables: UNITY_PERSISTENT_DATA_PATH (where persistentDataPath is), UNITY_DEBUG_BUILD (1 makes
  * Debug.isDebugBuild true), UNITY_LOG (1 prints Debug.Log lines on standard error).
@@ -37,6 +37,17 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+
+        /// <summary>The first touch, as Unity reports it through the mouse: its position, and the frames it begins and ends in.</summary>
+        internal static bool touchDown, touchUp;
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && touchDown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && touchUp; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return 1280; } }
     }
 
     public static class Application

@@ -170,6 +170,7 @@ namespace UnityEngine
             RunDestroys();
             if (pendingLevel >= 0) LoadLevel(pendingLevel);
             Input.keysDown.Clear();
+            Input.touchDown = Input.touchUp = false;
         }
 
         private static void RunStarts()
