@@ -3,6 +3,7 @@
  * language widgets with the base animation controller, each with its in and out widgets, and keeps
  * the credits panel closed at start. While enabled it hides the upgrade panel, once at once and
  * again after one second. When disabled it shows the plus panel's tutorial swipe items again.
+ * Disabling it also closes the credits, so leaving the options leaves none over the menu.
  */
 using UnityEngine;
 using TranslationRelatedNames;
@@ -52,6 +53,7 @@ public class OptionsWidgetController : MainWidgetAnimationController
     public void OnDisable()
     {
         GameUIPanels.GetPanel(PanelName.Main_Menu_Plus_Panel).GetComponent<MainMenuPlusController>().ShowPanel();
+        GameUIPanels.GetPanel(PanelName.Credits_Panel).GetComponent<CreditsContoller>().SetActive(false);
     }
 
     IEnumerator HideUpgrade()

@@ -27,6 +27,7 @@ public class MenuPanelTests : MenuTest
     public void OptionsSwitchSoundAndControlOpenCreditsAndGoBack()
     {
         StartGame();
+        Assert.False(Shown(Gui + "/Credits_Panel/Credits"));
         Assert.True(Host.Tap(Header + "/Options"));
         Host.Wait(0.3f);
         Tap(Menu + "/Main Widget/MenuButtons/Missions", 2);
@@ -44,10 +45,12 @@ public class MenuPanelTests : MenuTest
         Tap(Options + "/Credits");
         Assert.False(Shown(Gui + "/Credits_Panel/Credits"));
         Assert.Equal(0f, AlphaQuad());
+        Tap(Options + "/Credits");
 
         Host.Key(KeyCode.Escape);
         Host.Wait(3);
         Assert.False(Shown(Options));
+        Assert.False(Shown(Gui + "/Credits_Panel/Credits"));
         Assert.True(Shown(Menu + "/Main Widget/MenuButtons"));
 
         Host.Reset();
