@@ -1,7 +1,8 @@
 /*
  * The skip popup of the missions panel: it offers to complete a current mission for its price in
  * gold. Buy spends the gold, completes the mission and refreshes the rows and the level; with too
- * little gold nothing is spent. Cancel closes it.
+ * little gold nothing is spent. Cancel closes it, and so does leaving the missions: it sits on the
+ * missions widget, which goes off when they are left.
  */
 using UnityEngine;
 
@@ -14,7 +15,10 @@ public class SkipMission : MonoBehaviour
 
     private int selectedSlot;
 
-    private void Awake()
+    /// <summary>
+    /// The widget goes off at the start and whenever the missions are left.
+    /// </summary>
+    private void OnDisable()
     {
         popup.gameObject.SetActive(false);
     }

@@ -62,7 +62,7 @@ public class MenuPanelTests : MenuTest
     [Fact]
     public void MissionsShowTheRowsAndLevelAndSkipForGold()
     {
-        StartGame(p => { p.currentGold = 7; p.completedMissionsCount = 1; });
+        StartGame(p => { p.currentGold = 12; p.completedMissionsCount = 1; });
         Tap(Menu + "/Main Widget/MenuButtons/Missions", 3);
         Assert.True(Shown(Missions));
         Assert.Equal("Drive 2000 m in total", Text(Missions + "/Mission1/MissionDetails/Label"));
@@ -77,16 +77,21 @@ public class MenuPanelTests : MenuTest
         Tap(Missions + "/Mission1/Skip");
         Assert.Equal("§5", Text(Gui + "/Mission_Panel/SkipPopup/Price"));
         Tap(Gui + "/Mission_Panel/SkipPopup/Buy");
-        Assert.Equal(2, Profile.Data.currentGold);
+        Assert.Equal(7, Profile.Data.currentGold);
         Assert.Equal(2, Profile.Data.completedMissionsCount);
         Assert.Equal("Make 5 near misses in one race", Text(Missions + "/Mission1/MissionDetails/Label"));
 
         Tap(Missions + "/Mission2/Skip");
         Tap(Gui + "/Mission_Panel/SkipPopup/Buy");
+        Assert.Equal(2, Profile.Data.playerLevel);
+        Tap(Missions + "/Mission3/Skip");
+        Tap(Gui + "/Mission_Panel/SkipPopup/Buy");
         Assert.Equal(2, Profile.Data.currentGold);
 
         Tap(Missions + "/Back", 3);
         Assert.False(Shown(Missions));
+        Assert.False(Shown(Gui + "/Mission_Panel/SkipPopup"));
+        Assert.Equal("2", Text(Header + "/LevelProgressBar/LevelNumber"));
         Assert.True(Shown(Menu + "/Main Widget/MenuButtons"));
     }
 
