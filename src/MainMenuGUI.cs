@@ -1274,6 +1274,8 @@ public class MainMenuGUI : MonoBehaviour
                 carselection.SetCarMaterial(usedPaintJobBeforeBuyPopup, false);
                 break;
         }
+        // The saved colour goes back on the car too.
+        ResetCarColors ();
 		
 		EventDelegate.Add(buypopupAnim.onFinishedAnimation, AnimFinish, true);
 		EventDelegate.Add(buypopupAnim.onFinishedAnimation, ShowScrollView);
@@ -1604,8 +1606,8 @@ public class MainMenuGUI : MonoBehaviour
 	
 	/// <summary>
 	/// Takes a 1-based colour number. It does nothing while an animation runs or when the car is
-	/// not owned. Otherwise it applies the colour, updates the swatch frames and stores the colour
-	/// in the profile.
+	/// not owned. Otherwise it applies the colour, stores it in the profile and updates the swatch
+	/// frames, which read it from there.
 	/// </summary>
 	public void SelectCarColor (int carColorNumber)
 	{
@@ -1616,8 +1618,8 @@ public class MainMenuGUI : MonoBehaviour
 		if ( playerCarID < 0 ) { return; }
 		
 		carselection.SetCarColor (carColorNumber-1);
-		UpdateCarColorsGUI ();
 		carselection.SaveShopCarColorInProfile ();
+		UpdateCarColorsGUI ();
 	}
 	
 	/// <summary>

@@ -117,11 +117,13 @@ public class MainMenuTests : MenuTest
     {
         StartGame(p => p.total.coins = 3000);
         string paint = Pages + "/CarPaintContainer/PaintButton";
+        Tap(Pages + "/CarColorContainer/Color7");
 
         Tap(paint + "2");
         Assert.Equal(1, CarSelection.Instance.shownPaintJob);
         Tap(Popup + "/Cancel");
         Assert.Equal(0, CarSelection.Instance.shownPaintJob);
+        Assert.Equal(6, CarSelection.Instance.shownColor);
 
         Tap(paint + "2");
         Tap(Popup + "/Buy");
@@ -135,6 +137,7 @@ public class MainMenuTests : MenuTest
 
         Tap(Pages + "/CarColorContainer/Color5");
         Assert.Equal(4, OwnedCar(11).selected_colors[0]);
+        Assert.Equal("menu_colouring_button_selected", Host.Find(Pages + "/CarColorContainer/Color5/ColorForeGround").GetComponent<UISprite>().spriteName);
     }
 
     [Fact]
