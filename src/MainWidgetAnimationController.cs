@@ -62,7 +62,7 @@ public class MainWidgetAnimationController : MonoBehaviour
                 EventDelegate.Add(tweenerPosition.onFinished, () => 
                 { 
                     StopAnimations(); 
-                });
+                }, true);
             }
             else
             {

@@ -46,14 +46,17 @@ public class ResultsTests : RaceTest
         Assert.Equal("CONNECTION ERROR", Text(Gui + "/Message_Panel/MessageWidget/Title"));
         Tap(Gui + "/Message_Panel/MessageWidget/OK");
 
-        Tap(Results + "/Missions", 2);
-        Assert.True(Shown(Gui + "/Mission_Panel/MissionWidget"));
-        Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsOut").transform.position, Host.Find(Results).transform.position);
-        Host.Key(KeyCode.Escape);
-        Host.Wait(2);
-        Assert.False(Shown(Gui + "/Mission_Panel"));
-        Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsIn").transform.position, Host.Find(Results).transform.position);
-        Assert.True(Shown(Finish + "/FinishReason Widget"));
+        foreach (bool escape in new[] { true, false, true })
+        {
+            Tap(Results + "/Missions", 2);
+            Assert.True(Shown(Gui + "/Mission_Panel/MissionWidget"));
+            Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsOut").transform.position, Host.Find(Results).transform.position);
+            if (escape) Host.Key(KeyCode.Escape); else Assert.True(Host.Tap(Gui + "/Mission_Panel/InGameBack"));
+            Host.Wait(2);
+            Assert.False(Shown(Gui + "/Mission_Panel"));
+            Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsIn").transform.position, Host.Find(Results).transform.position);
+            Assert.True(Shown(Finish + "/FinishReason Widget"));
+        }
 
         Tap(Results + "/Menu", 1);
         Assert.Equal("Main Menu", Application.loadedLevelName);
