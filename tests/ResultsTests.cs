@@ -35,6 +35,7 @@ public class ResultsTests : RaceTest
         Assert.Equal("FINISHED", Text(Finish + "/FinishReason Widget/Reason"));
         Assert.True(Shown(Results + "/NormalRace"));
         Assert.False(Shown(Results + "/NightRace"));
+        Assert.DoesNotContain("NEXT NIGHT RACE", Host.Show(Results));
         Assert.Equal("WATCH FOR $", Text(Results + "/Advert/Label"));
         Assert.Equal("MORE GAMES", Text(Results + "/MoreGames/Label"));
         Assert.Equal("SHARE", Text(Results + "/Share/Label"));
@@ -128,6 +129,7 @@ public class ResultsTests : RaceTest
         Profile.Data.nightRace.attemptsToday = 1;
         Host.Frame();
         Assert.Equal(0.3f, Host.Find(Results + "/NightRace").GetComponent<UISprite>().alpha, 3);
+        Assert.Equal(0.3f, Host.Find(Results + "/NightRace/NextRace").GetComponent<UILabel>().alpha, 3);
         Assert.Equal(1f, Host.Find(Results + "/Countdown").GetComponent<UILabel>().alpha);
     }
 
