@@ -112,6 +112,16 @@ public class ResultsTests : RaceTest
     }
 
     [Fact]
+    public void TheShareButtonSharesAScreenshotAndGoes()
+    {
+        StartRace();
+        EndRace();
+        Tap(Results + "/Share");
+        Assert.True(System.IO.File.Exists(Assert.Single(EtceteraAndroid.sharedImages)));
+        Assert.False(Shown(Results + "/Share"));
+    }
+
+    [Fact]
     public void ANightRaceShowsItsSliderAndDebugBuildsCanFinishIt()
     {
         Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");

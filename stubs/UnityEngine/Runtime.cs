@@ -50,6 +50,9 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
 
+        /// <summary>As on a device, a relative name goes to persistentDataPath; nothing is drawn, so the PNG file is empty.</summary>
+        public static void CaptureScreenshot(string filename) { File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]); }
+
         public static string persistentDataPath
         {
             get
