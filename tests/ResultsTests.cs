@@ -35,6 +35,7 @@ public class ResultsTests : RaceTest
         Assert.Equal("FINISHED", Text(Finish + "/FinishReason Widget/Reason"));
         Assert.True(Shown(Results + "/NormalRace"));
         Assert.False(Shown(Results + "/NightRace"));
+        Assert.DoesNotContain("NEXT NIGHT RACE", Host.Show(Results));
         Assert.Equal("WATCH FOR $", Text(Results + "/Advert/Label"));
         Assert.Equal("MORE GAMES", Text(Results + "/MoreGames/Label"));
         Assert.Equal("SHARE", Text(Results + "/Share/Label"));
@@ -46,14 +47,17 @@ public class ResultsTests : RaceTest
         Assert.Equal("CONNECTION ERROR", Text(Gui + "/Message_Panel/MessageWidget/Title"));
         Tap(Gui + "/Message_Panel/MessageWidget/OK");
 
-        Tap(Results + "/Missions", 2);
-        Assert.True(Shown(Gui + "/Mission_Panel/MissionWidget"));
-        Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsOut").transform.position, Host.Find(Results).transform.position);
-        Host.Key(KeyCode.Escape);
-        Host.Wait(2);
-        Assert.False(Shown(Gui + "/Mission_Panel"));
-        Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsIn").transform.position, Host.Find(Results).transform.position);
-        Assert.True(Shown(Finish + "/FinishReason Widget"));
+        foreach (bool escape in new[] { true, false, true })
+        {
+            Tap(Results + "/Missions", 2);
+            Assert.True(Shown(Gui + "/Mission_Panel/MissionWidget"));
+            Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsOut").transform.position, Host.Find(Results).transform.position);
+            if (escape) Host.Key(KeyCode.Escape); else Assert.True(Host.Tap(Gui + "/Mission_Panel/InGameBack"));
+            Host.Wait(2);
+            Assert.False(Shown(Gui + "/Mission_Panel"));
+            Assert.Equal(Host.Find(Finish + "/FinishWidget/ResultsIn").transform.position, Host.Find(Results).transform.position);
+            Assert.True(Shown(Finish + "/FinishReason Widget"));
+        }
 
         Tap(Results + "/Menu", 1);
         Assert.Equal("Main Menu", Application.loadedLevelName);
@@ -108,6 +112,16 @@ public class ResultsTests : RaceTest
     }
 
     [Fact]
+    public void TheShareButtonSharesAScreenshotAndGoes()
+    {
+        StartRace();
+        EndRace();
+        Tap(Results + "/Share");
+        Assert.True(System.IO.File.Exists(Assert.Single(EtceteraAndroid.sharedImages)));
+        Assert.False(Shown(Results + "/Share"));
+    }
+
+    [Fact]
     public void ANightRaceShowsItsSliderAndDebugBuildsCanFinishIt()
     {
         Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
@@ -125,6 +139,7 @@ public class ResultsTests : RaceTest
         Profile.Data.nightRace.attemptsToday = 1;
         Host.Frame();
         Assert.Equal(0.3f, Host.Find(Results + "/NightRace").GetComponent<UISprite>().alpha, 3);
+        Assert.Equal(0.3f, Host.Find(Results + "/NightRace/NextRace").GetComponent<UILabel>().alpha, 3);
         Assert.Equal(1f, Host.Find(Results + "/Countdown").GetComponent<UILabel>().alpha);
     }
 
