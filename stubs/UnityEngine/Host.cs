@@ -158,7 +158,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in World.Behaviours()) World.Call(mb, message, value);
         }
 
-        /// <summary>The active objects under path (all scenes when null), with each widget's text, sprite and alpha.</summary>
+        /// <summary>The active objects under path (all scenes when null), with each widget's text, sprite and alpha, and where scripted 3D objects are.</summary>
         public static string Show(string path = null)
         {
             var sb = new StringBuilder();
@@ -175,6 +175,13 @@ namespace UnityEngine
             return sb.ToString();
         }
 
+        private static bool InGui(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                if (t.gameObject.components.Exists(c => c is UIRect)) return true;
+            return false;
+        }
+
         private static void Show(GameObject go, int depth, StringBuilder sb)
         {
             if (!go.activeInHierarchy) return;
@@ -186,6 +193,8 @@ namespace UnityEngine
                 if (c is UIWidget widget) sb.Append(" alpha=").Append(widget.alpha.ToString("0.##", CultureInfo.InvariantCulture));
                 if (c is UIProgressBar bar) sb.Append(" value=").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture));
             }
+            // A scripted object of the 3D world (a car, a milestone), outside the GUI, shows where it is.
+            if (go.components.Exists(c => c is MonoBehaviour) && !InGui(go.transform)) sb.Append(" at=").Append(go.transform.position);
             sb.Append('\n');
             foreach (Transform child in go.transform.children.ToArray()) Show(child.gameObject, depth + 1, sb);
         }
