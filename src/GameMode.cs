@@ -11,9 +11,9 @@
  * The player's car takes its top speed, pistons and steering from the selected car's tuning, as
  * the menu's tuning bars show them. While ingame: in a day race the tank (1 = full) empties with
  * the distance driven, by fuelRange a tank, while debugSettings.gasConsumption is on; the HUD's
- * ProgressBarWithArrows shows it, and below fuelWarning the fuel sign points to lane 0's side, where a
- * milestone is a pit stop that fills the tank. A traffic car closer than carLength in the player's
- * lane is hit: it leaves the road, the player's car drops to its speed and, while
+ * ProgressBarWithArrows shows it, and below fuelWarning the fuel sign points to lane 0's side,
+ * where a milestone is a pit stop that fills the tank. A traffic car closer than carLength in the
+ * player's lane is hit: it leaves the road, the player's car drops to its speed and, while
  * debugSettings.pistonLoss is on, loses pistonsPerHit pistons and a repair is placed ahead, which
  * gives repairPistons back when driven through. Each traffic car passed is an overtake, and a near
  * miss when it was in a lane next to the player's. raceStats counts all of these.
@@ -26,12 +26,12 @@
  *
  * The view sets: allLanes (the lane markers, whose x places a lane; lane 0 carries milestones and
  * friend markers only, lanes 1..n-1 the traffic; at least three), car (the player's CarPhysics in
- * the scene), coinsPer10Yards, nightRaceReputation (one per tier), debugSettings, fuelRange, fuelWarning, carLength, pistonsPerHit, repairPistons,
- * itemPrefabs (milestone, repair, opponent, friend: each prefab carries a
- * PopulationGroup; opponent also CarPhysics, CarPaint and TrafficCarParams), vinyls and
- * vinyls_alpha (textures named like "Racecar_A_Vinyl1", CarPaint reads the part after the first
- * underscore), nightRaceConfig.numberOfCars (one per tier) and blackCarConfig. The Profile object
- * must come before this one in the scene, since Awake reads it.
+ * the scene), coinsPer10Yards, nightRaceReputation (one per tier), debugSettings, fuelRange,
+ * fuelWarning, carLength, pistonsPerHit, repairPistons, itemPrefabs (milestone, repair, opponent,
+ * friend: each prefab carries a PopulationGroup; opponent also CarPhysics, CarPaint and
+ * TrafficCarParams), vinyls and vinyls_alpha (textures named like "Racecar_A_Vinyl1", CarPaint
+ * reads the part after the first underscore), nightRaceConfig.numberOfCars (one per tier) and
+ * blackCarConfig. The Profile object must come before this one in the scene, since Awake reads it.
  */
 using System;
 using System.Collections;
