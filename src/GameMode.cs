@@ -412,8 +412,8 @@ public class GameMode : MonoBehaviour
         {
             data.currentGold += nightRaceReputation[tier];
         }
+        // CountRace saves the profile, with the totals above.
         FinishedGUI.instance.LevelUp(MissionContainer.CountRace(raceStats));
-        Profile.Save();
         Social.Instance.UpdateSocialData(data.total.distance * YARD, data.total.coins, data.currentGold, tier);
     }
 
