@@ -45,6 +45,26 @@ public class RaceTests : RaceTest
     }
 
     [Fact]
+    public void ADayRacesHudKeepsTheNightRaceSliderAboveTheScreen()
+    {
+        StartRace();
+        Host.Wait(1);
+        UIWidget slider = Host.Find(Gui + "/Ingame_Panel/IngameWidget/NightRaceSlider").GetComponent<UIWidget>();
+        Assert.True(slider.transform.localPosition.y - slider.height / 2f >= 360f);
+    }
+
+    [Fact]
+    public void AtTierFiveTheTrafficStaysAheadWhileTheCarSpeedsUp()
+    {
+        StartRace(p => { for (int i = 0; i < 4; i++) Profile.Instance.UpgradeSelectedCarToNextTier(); });
+        Assert.Equal(4, TierCalculator.GetTier(Profile.Instance.selectedPlayerCarTuning));
+        // The car speeds up by 10 a second, so it is still below its 50.
+        while (GameMode.Instance.raceStats.time < 3f) Host.Frame();
+        Assert.Equal(0, GameMode.Instance.raceStats.hits);
+        Assert.Equal(0, GameMode.Instance.raceStats.overtakes);
+    }
+
+    [Fact]
     public void TrafficFillsTheLanesMilestonesAndFriendsAndLeavesTheRoadBehind()
     {
         // One engine level (top speed 60) in the lane without traffic.

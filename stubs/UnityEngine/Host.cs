@@ -182,6 +182,13 @@ namespace UnityEngine
             return false;
         }
 
+        // The GUI's pixels are centred on the origin; a widget wholly beyond the 1280x720 screen is not seen.
+        private static bool OffScreen(UIWidget widget)
+        {
+            Vector3 at = widget.transform.position;
+            return Math.Abs(at.x) - widget.width / 2f >= 640f || Math.Abs(at.y) - widget.height / 2f >= 360f;
+        }
+
         private static void Show(GameObject go, int depth, StringBuilder sb)
         {
             if (!go.activeInHierarchy) return;
@@ -190,7 +197,7 @@ namespace UnityEngine
             {
                 if (c is UILabel label) sb.Append(" \"").Append(label.text).Append('"');
                 if (c is UISprite sprite && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" sprite=").Append(sprite.spriteName);
-                if (c is UIWidget widget) sb.Append(" alpha=").Append(widget.alpha.ToString("0.##", CultureInfo.InvariantCulture));
+                if (c is UIWidget widget) sb.Append(" alpha=").Append(widget.alpha.ToString("0.##", CultureInfo.InvariantCulture)).Append(OffScreen(widget) ? " off-screen" : "");
                 if (c is UIProgressBar bar) sb.Append(" value=").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture));
             }
             // A scripted object of the 3D world (a car, a milestone), outside the GUI, shows where it is.
