@@ -44,7 +44,7 @@ public class CarPaint : MonoBehaviour {
         {
             var body = gameObject.transform.FindChild("Racecar_A/Body_Complete").GetComponent<MeshRenderer>();
             body.material.SetTexture("_VinylTex", GameMode.Instance.vinyls[vinyl]);
-            body.material.SetTexture("_VinylTexInt", GameMode.Instance.vinyls[vinyl]);
+            body.material.SetTexture("_VinylTexInt", GameMode.Instance.vinyls_alpha[vinyl]);
         }
     }
 

@@ -1,9 +1,9 @@
 /*
  * Loops a pair of arrow sprites around a fuel sign. Each cycle snaps both arrows back to their
- * start markers, then fades them to 0.7 alpha while sliding them 200 units sideways, and the end
- * of the first arrow's fade starts the next cycle. Show turns the widget on and starts the loop.
- * Hide turns it off and clears the flag that lets the loop restart. A static Instance lets other
- * code reach the one controller in the scene.
+ * start markers and to transparent, then fades them in to 0.7 alpha while sliding them 200 units
+ * sideways, and the end of the first arrow's fade starts the next cycle. Show turns the widget on
+ * and starts the loop. Hide turns it off and clears the flag that lets the loop restart. A static
+ * Instance lets other code reach the one controller in the scene.
  */
 using UnityEngine;
 
@@ -58,6 +58,7 @@ public class FuelSignArrowsController : MonoBehaviour
 
         arrow1.transform.localPosition = arrow1Start.transform.localPosition;
         arrow2.transform.localPosition = arrow2Start.transform.localPosition;
+        arrow1.alpha = arrow2.alpha = 0f;
         float xOffset = 200;
         // Left keeps +200, so target x = start x − 200; Right flips the sign, so a start x of 50
         // gives a target of 250.

@@ -26,7 +26,7 @@ public class LoadingScreen : MonoBehaviour
 		// Collects before and after unloading, so assets that only dropped references held become
 		// unloadable and their leftovers are freed.
 		GC.Collect();
-		Resources.UnloadUnusedAssets();
+		yield return Resources.UnloadUnusedAssets();
 		GC.Collect();
 		
 		Application.LoadLevel(this.levelToLoad);

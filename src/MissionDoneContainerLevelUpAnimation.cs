@@ -141,7 +141,7 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
 
 		levelNumber.text = Profile.Instance.data.playerLevel.ToString();
 		// Computes the bar from saved profile data, then hides the bar again.
-		progressbar.value = (float)Profile.Instance.data.completedMissionsCount/(float)Profile.getRequirementsForNextLevel(actualGuiLevelNumber);
+		progressbar.value = (float)Profile.Instance.data.completedMissionsCount/(float)Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel);
 
 		progressbar.gameObject.SetActive(false);
 	}

@@ -76,8 +76,8 @@ public class PauseBTNAnim : MonoBehaviour
 
         // start animation
         TweenPosition tweenAnim = TweenPosition.Begin( gameObject, 0.5f / animSpeed, InSide.transform.localPosition );
-        // Added without the one-shot flag, unlike the finish handlers.
-        EventDelegate.Add( tweenAnim.onFinished, NextAnim );
+        // One-shot, so the slide of a later GoOut doesn't run NextAnim.
+        EventDelegate.Add( tweenAnim.onFinished, NextAnim, true );
 
         // Activate moving elements panel
         GameUIPanels.GetPanel( PanelName.Moving_Elements_Panel ).gameObject.SetActive( true );

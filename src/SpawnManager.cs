@@ -375,7 +375,7 @@ public class SpawnManager : MonoBehaviour
 		{
 			if (num == Mathf.Sign(this.laneChangeNormalizer))
 			{
-				if (this.laneChangeNormalizer == laneChangeBoringLimit)
+				if (Mathf.Abs(this.laneChangeNormalizer) == laneChangeBoringLimit)
 				{
 					this.laneChangeNormalizer = 0;
 					num *= -1;
@@ -440,8 +440,8 @@ public class SpawnManager : MonoBehaviour
 		{
 			int index = 0;
 			// Releases at most the first cached position per lane per frame, and only once it is
-			// inside the horizon.
-			if (this.lanes[i].cache.Count > 0 && this.lanes[i].cache[index] < this.populateRel)
+			// inside the horizon and while a night race's limit allows another car.
+			if (this.lanes[i].cache.Count > 0 && this.lanes[i].cache[index] < this.populateRel && !this.AllCarsCreated())
 			{
 				GameObject o;
 				PopulationGroup.create(base.gameObject, this.lanes[i].cache[index], this.lanes[i], GameMode.Instance.itemPrefabs.opponent, out o);
