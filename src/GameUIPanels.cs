@@ -80,17 +80,17 @@ public static class GameUIPanels
         }
         catch
         {
-            // Takes the first direct child that carries a UIWidget. Each child is activated before
-            // the lookup, and the one returned gets its previous active state back before it is
+            // Takes the first direct child that carries a UIWidget. Each child is activated for
+            // the lookup and gets its previous active state back after it, and the one returned is
             // cached.
             for (int i = 0; i < uiPanel.transform.childCount; i++)
             {
                 bool isActive = uiPanel.transform.GetChild(i).gameObject.activeSelf;
                 uiPanel.transform.GetChild(i).gameObject.SetActive(true);
                 widget = uiPanel.transform.GetChild(i).GetComponent<UIWidget>();
+                uiPanel.transform.GetChild(i).gameObject.SetActive(isActive);
                 if (widget != null)
                 {
-                    uiPanel.transform.GetChild(i).gameObject.SetActive(isActive);
                     mainWidgetList.Add(uiPanel.gameObject.name, widget);
                     break;
                 }

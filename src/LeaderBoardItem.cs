@@ -76,9 +76,9 @@ public class LeaderBoardItem : MonoBehaviour
 
     public void StartTween(float delay)
     {
-        TweenPosition TP = new TweenPosition();
-        TP.from = (transform.position - new Vector3(-1800, 0, 0));
-        TP.to = transform.position;
+        TweenPosition TP = gameObject.AddComponent<TweenPosition>();
+        TP.from = (transform.localPosition - new Vector3(-1800, 0, 0));
+        TP.to = transform.localPosition;
         TP.style = UITweener.Style.Once;
         TP.method = UITweener.Method.EaseOut;
         TP.duration = 0.5f;

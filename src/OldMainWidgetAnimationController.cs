@@ -44,7 +44,8 @@ public class OldMainWidgetAnimationController : MonoBehaviour
         {
             otherItems.gameObject.SetActive(true);
             otherItems.alpha = 0;
-            TweenAlpha.Begin(otherItems.gameObject, 1f / animationSpeed, 1);
+            // Clearing the finish list drops the switch-off of a hide that this show cuts short.
+            TweenAlpha.Begin(otherItems.gameObject, 1f / animationSpeed, 1).onFinished.Clear();
         }
 
         for (int i = 0; i < positons.Count; i++)
@@ -81,8 +82,8 @@ public class OldMainWidgetAnimationController : MonoBehaviour
 
         if (otherItems != null)
         {
-            TweenAlpha.Begin(otherItems.gameObject, 1f / animationSpeed, 0);
-            otherItems.gameObject.SetActive(false);
+            // Switched off once the fade-out has ended.
+            EventDelegate.Add(TweenAlpha.Begin(otherItems.gameObject, 1f / animationSpeed, 0).onFinished, () => otherItems.gameObject.SetActive(false), true);
         }
 
         for (int i = 0; i < positons.Count; i++)

@@ -3,10 +3,10 @@ using UnityEngine;
 
 public class ScoreComparer : IComparer<Score> {
 	/// <summary>
-	/// Orders higher values first; the difference is cut to an int, so 5.7 and 5.2 compare equal.
+	/// Orders higher values first.
 	/// </summary>
 	public int Compare(Score a, Score b) {
-		return (int)(b.value - a.value);
+		return b.value.CompareTo(a.value);
 	}
 	
 }

@@ -112,6 +112,12 @@ public class MenuPanelTests : MenuTest
         Assert.Equal("3", Text(table + "/LeaderBoard/Item3/Position"));
         Assert.Equal("menu_content_leaderboard_darkline", Host.Find(table + "/LeaderBoard/Item3/BackGround").GetComponent<UISprite>().spriteName);
         Assert.Equal("2", Text(table + "/MyData/MyPosition"));
+        // A new row slides in from the right after its delay.
+        Transform second = Host.Find(table + "/LeaderBoard/Item2").transform;
+        Host.Wait(1);
+        Assert.True(second.localPosition.x > 0);
+        Host.Wait(0.5f);
+        Assert.Equal(0f, second.localPosition.x);
 
         Tap(board + "/LeaderBoardType/WorldRankingBTNContainer");
         Tap(board + "/Tiers/Tier2");
