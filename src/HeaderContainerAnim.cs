@@ -198,12 +198,13 @@ public class HeaderContainerAnim : MonoBehaviour
 
     /// <summary>
     /// Starts from what the bar shows now, so a second call while the bar is moving begins from its
-    /// current partial value.
+    /// current partial value, with a step of its own.
     /// </summary>
     public void SetLevelBar (float value)
     {
         levelBarValue = levelProgressBar.value;
         levelBarNewValue = value;
+        changeStep = 0f;
         animLevelProgress = true;
         Logger.Log("AnimLevel");
     }
@@ -271,7 +272,7 @@ public class HeaderContainerAnim : MonoBehaviour
 		isAnimating = true;
 		
 		TweenPosition tween = TweenPosition.Begin (optionsButton.gameObject, 0.6f / optionAnimSpeed, optionsButtonOut.transform.localPosition);
-		EventDelegate.Add (tween.onFinished, Step6, true);
+		EventDelegate.Add (tween.onFinished, ReverseStep6, true);
 	}
 	
 	

@@ -549,7 +549,7 @@ public class MainMenuGUI : MonoBehaviour
 			{
 				EventDelegate.Add(cvc.onFinishedAnimationPB, AnimFinish, true); 
 				cvc.GoOutPurchaseButton(false);
-				animationLists.Add(cvc.onFinishedAnimation);
+				animationLists.Add(cvc.onFinishedAnimationPB);
 			}
 		}
 

@@ -193,7 +193,13 @@ public class MainMenuPlusController : MonoBehaviour
     public void HidePanel()
     {
         // Hides the upgrade widget at once, without waiting for a running animation, and leaves
-        // any pending action in place.
+        // any pending action in place. The delayed coroutine is stopped, so it can't switch the
+        // widget back on while the panel is hidden.
+        if (upgradeActiveCorutine != null)
+        {
+            StopCoroutine(upgradeActiveCorutine);
+            upgradeActiveCorutine = null;
+        }
         upgradeWidgetController.HideWidget();
         foreach (TutorialSwipeAnimationController item in tutorialSwipeList)
         {

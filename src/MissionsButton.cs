@@ -29,8 +29,7 @@ public class MissionsButton : MonoBehaviour
 
         SoundManager.PlayButtonTapSound();
 
-		// The event name is the same one OptionsButton logs.
-		FlurryAndroid.logEvent("TAP_OPTIONS");
+		FlurryAndroid.logEvent("TAP_MISSIONS");
         GameUIPanels.GetPanel(PanelName.Mission_Panel).gameObject.SetActive(true);
         mainMenuGui.switchOtherPanel(false);
         openMissions = true;

@@ -203,7 +203,6 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 
 	void StartAnimation ()
 	{
-		type = TutorialSwipeAnimationController.ArrowType.Right;
 		if (arrow)
 			arrow.gameObject.SetActive(true);
 		if (actualPosition != positionType)

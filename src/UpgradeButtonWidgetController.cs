@@ -44,8 +44,8 @@ public class UpgradeButtonWidgetController : MainWidgetAnimationController
         // Clicks are accepted only when both money and reputation cover the cost.
         buttonCollider.enabled = moneyOk && reputationOk;
         // Icelandic culture groups digits with a period, so 12500 is shown as 12.500.
-        money.text = cost.ToString("0,0", new CultureInfo("is-IS"));
-        reputation.text = gold.ToString("0,0", new CultureInfo("is-IS"));
+        money.text = cost.ToString("#,0", new CultureInfo("is-IS"));
+        reputation.text = gold.ToString("#,0", new CultureInfo("is-IS"));
         // The base colour is set to white so the orange or red gradient shows unchanged.
         money.color = Color.white;
         money.gradientTop = moneyOk ? gradientTop_Orange : gradientTop_Red;

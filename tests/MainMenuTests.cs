@@ -97,6 +97,12 @@ public class MainMenuTests : MenuTest
     public void BuyingTuningLevelsRaisesTheBarUntilMaximized()
     {
         StartGame(p => p.total.coins = 100000);
+        // A popup opened soon after a cancelled one keeps the upgrade widget hidden.
+        Tap(Tuning + "/Engine");
+        Tap(Popup + "/Cancel");
+        Tap(Tuning + "/Engine", 1.75f);
+        Assert.False(Shown(Plus + "/UpgradeWidget"));
+        Tap(Popup + "/Cancel", 3);
 
         for (int i = 0; i < 3; i++)
         {

@@ -193,6 +193,16 @@ public class MenuPanelTests : MenuTest
         StartGame(p => { p.playerLevel = 2; p.tutorialData.levelUp = true; });
         Assert.True(Shown(Plus + "/CarSwipeHint/Arrow"));
         Assert.True(Profile.Data.tutorialData.newCar);
+        // Class 2 comes after class 1, so the hint sweeps the Left way: its bar runs up.
+        UIScrollBar sweep = Host.Find(Plus + "/CarSwipeHint/ScrollBar").GetComponent<UIScrollBar>();
+        int rises = 0;
+        for (int i = 0; i < 240; i++)
+        {
+            float before = sweep.value;
+            Host.Frame();
+            if (sweep.value > before && sweep.value - before < 0.1f) rises++;
+        }
+        Assert.True(rises > 60);
 
         Tap(CarView + "/Next");
         Assert.False(Shown(Plus + "/CarSwipeHint/Arrow"));
