@@ -16,10 +16,10 @@ public class CarPaint : MonoBehaviour {
 	void Awake () {
 		// Takes the second underscore-separated part of the first vinyl's name, e.g. "x_B" loads
 		// "RaceCarB/Materials/Racecar_B_Paint_rival". The name must contain an underscore.
-		string path = GameMode.Instance.vinyls[0].name.Split('_')[1];
-		vinylTex = Resources.Load<Texture>("RaceCar"+path+"/Materials/Racecar_" + path + "_Paint_rival");
+		string variant = GameMode.Instance.vinyls[0].name.Split('_')[1];
+		vinylTex = Resources.Load<Texture>("RaceCar"+variant+"/Materials/Racecar_" + variant + "_Paint_rival");
 		
-		vinylTexInt = Resources.Load<Texture>("RaceCar"+path+"/Materials/Racecar_" + path + "_Paint_rival_Alpha");
+		vinylTexInt = Resources.Load<Texture>("RaceCar"+variant+"/Materials/Racecar_" + variant + "_Paint_rival_Alpha");
 
         if (raceNumerO == null || raceNumerT == null)
         {

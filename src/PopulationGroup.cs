@@ -23,18 +23,18 @@ public class PopulationGroup : MonoBehaviour
 
     public static PopulationGroup create(GameObject parent, float z, Lane lane, GameObject prefab)
     {
-        GameObject o;
-        return create(parent, z, lane, prefab, out o);
+        GameObject spawned;
+        return create(parent, z, lane, prefab, out spawned);
     }
 
-    public static PopulationGroup create(GameObject parent, float z, Lane lane, GameObject prefab, out GameObject o)
+    public static PopulationGroup create(GameObject parent, float z, Lane lane, GameObject prefab, out GameObject spawned)
     {
         Vector3 at = GameMode.Instance.allLanes[lane.index].position;
         at.z = z;
-        o = (GameObject)Instantiate(prefab, at, Quaternion.identity);
-        o.transform.parent = parent.transform;
+        spawned = (GameObject)Instantiate(prefab, at, Quaternion.identity);
+        spawned.transform.parent = parent.transform;
 
-        PopulationGroup group = o.GetComponent<PopulationGroup>();
+        PopulationGroup group = spawned.GetComponent<PopulationGroup>();
         group.lane = lane;
         group.prefab = prefab;
         lane.groups.Add(group);

@@ -75,7 +75,7 @@ public class SpawnManager : MonoBehaviour
 	/// <summary>
 	/// Buffer that GetRecords refills through ref on every call.
 	/// </summary>
-	private List<FriendRecord> temp = new List<FriendRecord>();
+	private List<FriendRecord> records = new List<FriendRecord>();
 	private FriendRecordsContainer friend_record;
 	private System.Random random;
 	private bool nightRace;
@@ -100,8 +100,8 @@ public class SpawnManager : MonoBehaviour
 		
 		this.nightRace = GameMode.Instance.nightRaceConfig.nightRace;
 		
-		float ENEMY_MIN;
-		float ENEMY_MAX;
+		float enemyMinSpeed;
+		float enemyMaxSpeed;
 		
 		if (!this.nightRace)
 		{
@@ -110,28 +110,28 @@ public class SpawnManager : MonoBehaviour
 			
 			this.random = new System.Random();
 			
-			int cid = Profile.Instance.data.playerCars.GetIndex(Profile.Instance.data.playerCars.selectedCarID);
+			int carIndex = Profile.Instance.data.playerCars.GetIndex(Profile.Instance.data.playerCars.selectedCarID);
 			
-			int tierIncrement = Profile.Instance.data.playerCars.cars[cid].tierIncrement;
+			int tierIncrement = Profile.Instance.data.playerCars.cars[carIndex].tierIncrement;
 			// Cars with a tierIncrement below 1 take traffic speeds from the enemy prefab; others
 			// use speeds stored on the player car.
 			if (tierIncrement < 1)
 			{
-				ENEMY_MIN = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().minSpeed;
-				ENEMY_MAX = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().maxSpeed;
+				enemyMinSpeed = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().minSpeed;
+				enemyMaxSpeed = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().maxSpeed;
 			}
 			else
 			{
-				ENEMY_MIN = Profile.Instance.data.playerCars.cars[cid].enemyCarMinSpeed;
-				ENEMY_MAX = Profile.Instance.data.playerCars.cars[cid].enemyCarMaxSpeed;
+				enemyMinSpeed = Profile.Instance.data.playerCars.cars[carIndex].enemyCarMinSpeed;
+				enemyMaxSpeed = Profile.Instance.data.playerCars.cars[carIndex].enemyCarMaxSpeed;
 			}
 		}
 		else
 		{
 			// The seed makes the random sequence repeat for the same night race.
 			this.random = new System.Random(GameMode.Instance.nightRaceConfig.seed);
-			ENEMY_MIN = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().minSpeed;
-			ENEMY_MAX = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().maxSpeed;
+			enemyMinSpeed = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().minSpeed;
+			enemyMaxSpeed = GameMode.Instance.getEnemyCar().GetComponent<TrafficCarParams>().maxSpeed;
 		}
 		
 		this.num_lanes = GameMode.Instance.allLanes.Count;
@@ -141,10 +141,11 @@ public class SpawnManager : MonoBehaviour
 		for (int i = this.num_lanes - 1; i >= 0; i--)
 		{
 			this.lanes[i] = new Lane(i);
-			// Lane 1 gets the maximum speed and the last lane the minimum, e.g. with 5 lanes, MIN
-			// 20 and MAX 35 the step is 5 and lanes 1..4 run at 35, 30, 25, 20 (lane 0 gets 40).
+			// Lane 1 gets the maximum speed and the last lane the minimum, e.g. with 5 lanes,
+			// speeds of 20 and 35 give a step of 5 and lanes 1..4 run at 35, 30, 25, 20 (lane 0
+			// gets 40).
 			// At least three lanes are needed for a nonzero divisor.
-			this.laneSpeed[i] = ENEMY_MAX - (i - 1) * ((ENEMY_MAX - ENEMY_MIN) / (this.num_lanes - 2));
+			this.laneSpeed[i] = enemyMaxSpeed - (i - 1) * ((enemyMaxSpeed - enemyMinSpeed) / (this.num_lanes - 2));
 			// Every lane's first route segment begins startHeadroom ahead of the player.
 			this.fill[i] = GameMode.Instance.CarPos.z + this.startHeadroom;
 		}
@@ -196,16 +197,16 @@ public class SpawnManager : MonoBehaviour
 	/// </summary>
 	private bool isMilestone(float from, float at)
 	{
-		float num = this.milestoneFirst;
-		float num2 = this.milestoneIncrement;
-		while (num <= at)
+		float milestone = this.milestoneFirst;
+		float increment = this.milestoneIncrement;
+		while (milestone <= at)
 		{
-			if (num > from && num <= at)
+			if (milestone > from && milestone <= at)
 			{
 				return true;
 			}
-			num += num2;
-			num2 += this.milestoneAccelerate;
+			milestone += increment;
+			increment += this.milestoneAccelerate;
 		}
 		return false;
 	}
@@ -273,8 +274,8 @@ public class SpawnManager : MonoBehaviour
 	{
 		// populate is measured in race distance and populateRel in local z, both 250 ahead;
 		// lastPopulate keeps the previous value for the milestone range test.
-		this.populate = GameMode.Instance.raceStats.distance + 250f;
-		this.populateRel = GameMode.Instance.CarPos.z + 250f;
+		this.populate = GameMode.Instance.raceStats.distance + populateMax;
+		this.populateRel = GameMode.Instance.CarPos.z + populateMax;
 		this.refreshGroupBounds();
 		
 		this.generateTraffic();
@@ -297,16 +298,16 @@ public class SpawnManager : MonoBehaviour
 		// Lane 0 is skipped because it carries no moving traffic.
 		for (int i = this.num_lanes - 1; i > 0; i--)
 		{
-			float num2 = this.getTrafficSpeed(i) * deltaTime;
-			this.fill[i] += num2;
-			this.lanes[i].advance(num2);
+			float laneAdvance = this.getTrafficSpeed(i) * deltaTime;
+			this.fill[i] += laneAdvance;
+			this.lanes[i].advance(laneAdvance);
 		}
 		// Plans route segments until the current lane is planned 1000 beyond the spawn horizon.
 		while (this.fill[this.lane] < this.populateRel + 1000f)
 		{
 			// Time for a car at top speed to catch up to the planning mark moving at lane speed;
 			// difficulty is read at race time plus this delay.
-			float td = (this.fill[this.lane] - GameMode.Instance.CarPos.z) / ( GameMode.Instance.car.topSpeed - this.getTrafficSpeed(this.lane));
+			float delay = (this.fill[this.lane] - GameMode.Instance.CarPos.z) / ( GameMode.Instance.car.topSpeed - this.getTrafficSpeed(this.lane));
 
 			int currentTier = TierCalculator.GetTier(Profile.Instance.selectedPlayerCarTuning);
 			
@@ -316,51 +317,51 @@ public class SpawnManager : MonoBehaviour
 				diffSpecifier = nightRaceDifficulty;
 			}
 			
-			float di = diffSpecifier[currentTier].difficultyAt.Evaluate(GameMode.Instance.raceStats.time + td);
-			float tmh = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMinHeadroom, diffSpecifier[currentTier].hardTrafficMinHeadroom, di);
-			float tMH = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMaxHeadroom, diffSpecifier[currentTier].hardTrafficMaxHeadroom, di);
-			float num5 = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficLaneChangeGap, diffSpecifier[currentTier].hardTrafficLaneChangeGap, di);
-			float num6 = num5 * 2f;
+			float difficulty = diffSpecifier[currentTier].difficultyAt.Evaluate(GameMode.Instance.raceStats.time + delay);
+			float minHeadroom = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMinHeadroom, diffSpecifier[currentTier].hardTrafficMinHeadroom, difficulty);
+			float maxHeadroom = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMaxHeadroom, diffSpecifier[currentTier].hardTrafficMaxHeadroom, difficulty);
+			float laneChangeGap = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficLaneChangeGap, diffSpecifier[currentTier].hardTrafficLaneChangeGap, difficulty);
+			float leastHeadroom = laneChangeGap * 2f;
 			
-			int plcl = this.playerRouteChangeLane();
+			int targetLane = this.playerRouteChangeLane();
 			
-			float num4 = RandomFloatRange.Next(this.random, tmh, tMH);
+			float headroom = RandomFloatRange.Next(this.random, minHeadroom, maxHeadroom);
 			// The free stretch left after a segment is at least twice the lane-change gap.
-			if (num4 < num6)
+			if (headroom < leastHeadroom)
 			{
-				num4 = num6;
+				headroom = leastHeadroom;
 			}
 			// End of the new segment in the target lane: the current lane's mark minus the gap,
 			// converted to the same catch-up time. If that lands within a car length of the target
 			// lane's own mark, it is pushed forward and the current lane's mark is moved to keep
 			// the gap.
-			float num7 = this.convertLaneDist(this.lane, plcl, this.fill[this.lane] - num5);
-			if (num7 < this.fill[plcl] + this.carlength)
+			float segmentEnd = this.convertLaneDist(this.lane, targetLane, this.fill[this.lane] - laneChangeGap);
+			if (segmentEnd < this.fill[targetLane] + this.carlength)
 			{
-				num7 = this.fill[plcl] + this.carlength;
+				segmentEnd = this.fill[targetLane] + this.carlength;
 
-				this.fill[this.lane] = this.convertLaneDist(plcl, this.lane, num7) + num5;
+				this.fill[this.lane] = this.convertLaneDist(targetLane, this.lane, segmentEnd) + laneChangeGap;
 			}
 
-			// Difficulty is read separately at the segment's start (td2) and end (td3), so car
-			// spacing can change along the segment.
-			float td2 = (this.fill[plcl] - GameMode.Instance.CarPos.z) / (GameMode.Instance.car.topSpeed - this.getTrafficSpeed(plcl));
+			// Difficulty is read separately at the segment's start and end, so car spacing can
+			// change along the segment.
+			float startDelay = (this.fill[targetLane] - GameMode.Instance.CarPos.z) / (GameMode.Instance.car.topSpeed - this.getTrafficSpeed(targetLane));
 			
-			float td3 = (num7 - GameMode.Instance.CarPos.z) / (GameMode.Instance.car.topSpeed - this.getTrafficSpeed(plcl));
+			float endDelay = (segmentEnd - GameMode.Instance.CarPos.z) / (GameMode.Instance.car.topSpeed - this.getTrafficSpeed(targetLane));
 			
 
-			di = diffSpecifier[currentTier].difficultyAt.Evaluate(GameMode.Instance.raceStats.time + td2);
-			float num9 = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMinSpace, diffSpecifier[currentTier].hardTrafficMinSpace, di);
-			float num10 = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMaxSpace, diffSpecifier[currentTier].hardTrafficMaxSpace, di);
-			di = diffSpecifier[currentTier].difficultyAt.Evaluate(GameMode.Instance.raceStats.time + td3);
-			float num12 = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMinSpace, diffSpecifier[currentTier].hardTrafficMinSpace, di);
-			float num13 = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMaxSpace, diffSpecifier[currentTier].hardTrafficMaxSpace, di);
+			difficulty = diffSpecifier[currentTier].difficultyAt.Evaluate(GameMode.Instance.raceStats.time + startDelay);
+			float startMinSpace = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMinSpace, diffSpecifier[currentTier].hardTrafficMinSpace, difficulty);
+			float startMaxSpace = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMaxSpace, diffSpecifier[currentTier].hardTrafficMaxSpace, difficulty);
+			difficulty = diffSpecifier[currentTier].difficultyAt.Evaluate(GameMode.Instance.raceStats.time + endDelay);
+			float endMinSpace = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMinSpace, diffSpecifier[currentTier].hardTrafficMinSpace, difficulty);
+			float endMaxSpace = Mathf.Lerp(diffSpecifier[currentTier].easyTrafficMaxSpace, diffSpecifier[currentTier].hardTrafficMaxSpace, difficulty);
 			
-			this.addTrafficToLane(plcl, this.fill[plcl], num7, num9, num10, num12, num13);
+			this.addTrafficToLane(targetLane, this.fill[targetLane], segmentEnd, startMinSpace, startMaxSpace, endMinSpace, endMaxSpace);
 			// Skips the headroom after the segment, leaving that stretch of the target lane
 			// without cars before the route moves on.
-			this.fill[plcl] = num7 + num4;
-			this.lane = plcl;
+			this.fill[targetLane] = segmentEnd + headroom;
+			this.lane = targetLane;
 		}
 	}
 	
@@ -370,35 +371,35 @@ public class SpawnManager : MonoBehaviour
 		// Picks a random direction. From lane 2 a counter tracks repeated moves in one direction;
 		// when it has reached laneChangeBoringLimit and the pick repeats that direction, the pick
 		// is reversed and the counter reset.
-		int num = ((this.random.NextDouble() < 0.5) ? -1 : 1);
+		int direction = ((this.random.NextDouble() < 0.5) ? -1 : 1);
 		if (this.lane == 2)
 		{
-			if (num == Mathf.Sign(this.laneChangeNormalizer))
+			if (direction == Mathf.Sign(this.laneChangeNormalizer))
 			{
 				if (Mathf.Abs(this.laneChangeNormalizer) == laneChangeBoringLimit)
 				{
 					this.laneChangeNormalizer = 0;
-					num *= -1;
+					direction *= -1;
 				}
 			}
 			else
 			{
 				this.laneChangeNormalizer = 0;
 			}
-			this.laneChangeNormalizer += num;
+			this.laneChangeNormalizer += direction;
 		}
-		int num2 = this.lane + num;
+		int newLane = this.lane + direction;
 		// Bounces off the edges, e.g. from lane 1 a move of -1 gives 0, which becomes 2; stepping
 		// onto num_lanes gives num_lanes-2.
-		if (num2 == 0)
+		if (newLane == 0)
 		{
-			num2 += 2;
+			newLane += 2;
 		}
-		else if (num2 == this.num_lanes)
+		else if (newLane == this.num_lanes)
 		{
-			num2 -= 2;
+			newLane -= 2;
 		}
-		return num2;
+		return newLane;
 	}
 	
 	private void addCarSmart(int lane, float at)
@@ -412,13 +413,13 @@ public class SpawnManager : MonoBehaviour
 		
 		if (at < this.populateRel)
 		{
-			GameObject o;
-			PopulationGroup.create(base.gameObject, at, this.lanes[lane], GameMode.Instance.itemPrefabs.opponent, out o);
+			GameObject enemy;
+			PopulationGroup.create(base.gameObject, at, this.lanes[lane], GameMode.Instance.itemPrefabs.opponent, out enemy);
 			
-			CarPhysics carPhysics = o.GetComponent<CarPhysics>();
+			CarPhysics carPhysics = enemy.GetComponent<CarPhysics>();
 			
-			this.SetupEnemy(o, carPhysics);
-			this.enemies.Add(o.GetComponent<CarPhysics>());
+			this.SetupEnemy(enemy, carPhysics);
+			this.enemies.Add(carPhysics);
 			this.carsSpawned++;
 		}
 		else
@@ -438,20 +439,19 @@ public class SpawnManager : MonoBehaviour
 		
 		for (int i = this.num_lanes - 1; i > 0; i--)
 		{
-			int index = 0;
 			// Releases at most the first cached position per lane per frame, and only once it is
 			// inside the horizon and while a night race's limit allows another car.
-			if (this.lanes[i].cache.Count > 0 && this.lanes[i].cache[index] < this.populateRel && !this.AllCarsCreated())
+			if (this.lanes[i].cache.Count > 0 && this.lanes[i].cache[0] < this.populateRel && !this.AllCarsCreated())
 			{
-				GameObject o;
-				PopulationGroup.create(base.gameObject, this.lanes[i].cache[index], this.lanes[i], GameMode.Instance.itemPrefabs.opponent, out o);
+				GameObject enemy;
+				PopulationGroup.create(base.gameObject, this.lanes[i].cache[0], this.lanes[i], GameMode.Instance.itemPrefabs.opponent, out enemy);
 				
-				CarPhysics carPhysics = o.GetComponent<CarPhysics>();
+				CarPhysics carPhysics = enemy.GetComponent<CarPhysics>();
 				
-				this.SetupEnemy(o, carPhysics);
+				this.SetupEnemy(enemy, carPhysics);
 				this.enemies.Add(carPhysics);
 				this.carsSpawned++;
-				this.lanes[i].cache.RemoveAt(index);
+				this.lanes[i].cache.RemoveAt(0);
 			}
 		}
 	}
@@ -504,31 +504,31 @@ public class SpawnManager : MonoBehaviour
 	/// </summary>
 	private void addTrafficToLane(int lane, float begin, float end, float mingap0, float maxgap0, float mingap1, float maxgap1)
 	{
-		float num = begin;
-		float num2 = end - begin;
+		float origin = begin;
+		float length = end - begin;
 		begin += this.carlength / 2f;
 		end -= this.carlength / 2f;
 		mingap0 = Mathf.Max(mingap0, this.carlength + 1f);
 		maxgap0 = Mathf.Max(maxgap0, mingap0);
 		mingap1 = Mathf.Max(mingap1, this.carlength + 1f);
 		maxgap1 = Mathf.Max(maxgap1, mingap1);
-		float num3 = 0f;
+		float lastCar = 0f;
 		if (begin <= end - mingap1)
 		{
-			num3 = end;
+			lastCar = end;
 			end -= mingap1;
 		}
 		while (begin <= end)
 		{
 			// Fraction along the original unshrunk range, used to blend the two gap ranges.
-			float t = (begin - num) / num2;
-			float num4 = RandomFloatRange.Next(this.random, Mathf.Lerp(mingap0, mingap1, t), Mathf.Lerp(maxgap0, maxgap1, t));
+			float t = (begin - origin) / length;
+			float gap = RandomFloatRange.Next(this.random, Mathf.Lerp(mingap0, mingap1, t), Mathf.Lerp(maxgap0, maxgap1, t));
 			this.addCarSmart(lane, begin);
-			begin += num4;
+			begin += gap;
 		}
-		if (num3 > 0f)
+		if (lastCar > 0f)
 		{
-			this.addCarSmart(lane, num3);
+			this.addCarSmart(lane, lastCar);
 		}
 	}
 	
@@ -541,9 +541,8 @@ public class SpawnManager : MonoBehaviour
 	{
 		float zpos = GameMode.Instance.CarPos.z;
 		float speed = GameMode.Instance.car.topSpeed;
-		float num = (dist - zpos) / (speed - this.getTrafficSpeed(fromLane));
-		float num2 = zpos + num * (speed - this.getTrafficSpeed(toLane));
-		return num2;
+		float time = (dist - zpos) / (speed - this.getTrafficSpeed(fromLane));
+		return zpos + time * (speed - this.getTrafficSpeed(toLane));
 	}
 	
 	public float getTrafficSpeed(int lane)
@@ -574,19 +573,19 @@ public class SpawnManager : MonoBehaviour
 		
 		int currentTier = TierCalculator.GetTier(Profile.Instance.selectedPlayerCarTuning);
 		
-		this.friend_record.GetRecords(GameMode.Instance.raceStats.distance, GameMode.Instance.raceStats.distance + 1000f, ref this.temp, currentTier);
+		this.friend_record.GetRecords(GameMode.Instance.raceStats.distance, GameMode.Instance.raceStats.distance + 1000f, ref this.records, currentTier);
 		
-		for (int i = 0; i < this.temp.Count; i++)
+		for (int i = 0; i < this.records.Count; i++)
 		{
 			
 			// Converts the record to local z, e.g. value/YARD 1500 at distance 1200 with the car
 			// at z 40 gives 340.
-			float at = this.temp[i].value / GameMode.YARD - GameMode.Instance.raceStats.distance + GameMode.Instance.CarPos.z;
-			PopulationGroup popG = PopulationGroup.create(base.gameObject, at, this.lanes[0], GameMode.Instance.itemPrefabs.friend);
-			Texture2D photo = this.temp[i].friend.photoData;
-			string name = this.temp[i].friend.name;
+			float at = this.records[i].value / GameMode.YARD - GameMode.Instance.raceStats.distance + GameMode.Instance.CarPos.z;
+			PopulationGroup marker = PopulationGroup.create(base.gameObject, at, this.lanes[0], GameMode.Instance.itemPrefabs.friend);
+			Texture2D photo = this.records[i].friend.photoData;
+			string name = this.records[i].friend.name;
 			Logger.Log("Friend record most lett kitéve: " + at);
-			popG.SetFriendData(photo, name, temp[i].value);
+			marker.SetFriendData(photo, name, records[i].value);
 		}
 	}
 	
@@ -602,8 +601,8 @@ public class SpawnManager : MonoBehaviour
 	{
 		// Removes at most one object per lane per frame, the lane's rearmost member, once it is
 		// over 200 behind the car; it leaves the enemies list before being destroyed.
-		float num = lane.superMin - GameMode.Instance.CarPos.z;
-		if (num < -200f && lane.superMinMember != null)
+		float distance = lane.superMin - GameMode.Instance.CarPos.z;
+		if (distance < killMin && lane.superMinMember != null)
 		{
 			enemies.Remove(lane.superMinMember.gameObject.GetComponent<CarPhysics>());
 			UnityEngine.Object.Destroy(lane.superMinMember.gameObject);
