@@ -41,9 +41,9 @@ public class MainMenuController : MonoBehaviour
     {
 
         // load cars classes
-        CarClasses carClass = GameObject.Instantiate( components.carClassesPrefab, Vector3.zero, gameObject.transform.rotation ) as CarClasses;
-        carClass.transform.parent = gameObject.transform;
-        carClass.name = "CarClasses";
+        CarClasses carClasses = GameObject.Instantiate( components.carClassesPrefab, Vector3.zero, gameObject.transform.rotation ) as CarClasses;
+        carClasses.transform.parent = gameObject.transform;
+        carClasses.name = "CarClasses";
 
         // missions
         Missions missions = GameObject.Instantiate( components.missionsPrefabs, Vector3.zero, gameObject.transform.rotation ) as Missions;
@@ -68,9 +68,9 @@ public class MainMenuController : MonoBehaviour
         components.shop = shop;
 
         // SoundManager
-        var SoundManager = GameObject.Instantiate( components.soundManagerPrefab, Vector3.zero, gameObject.transform.rotation ) as SoundManager;
-        SoundManager.transform.parent = gameObject.transform;
-        SoundManager.name = "SoundManager";
+        var soundManager = GameObject.Instantiate( components.soundManagerPrefab, Vector3.zero, gameObject.transform.rotation ) as SoundManager;
+        soundManager.transform.parent = gameObject.transform;
+        soundManager.name = "SoundManager";
 
         // GUI
         GameObject guiFramework = GameObject.Instantiate( components.menuGuiPrefab, Vector3.zero, gameObject.transform.rotation ) as GameObject;

@@ -242,7 +242,7 @@ public class MainMenuGUI : MonoBehaviour
 		for (int i = 0; i < 4; i++)
 		{
 			paintPrices[i] = transform.FindChild ("Main Widget/CarContainer/ScrollViewContainer/Scroll View/CarPaintContainer").FindChild("PaintButton" + (i+1).ToString()).FindChild("BG/Price").GetComponent<UILabel>();
-			paintPreviews[i] = transform.FindChild ("Main Widget/CarContainer/ScrollViewContainer/Scroll View").transform.FindChild("CarPaintContainer").FindChild("PaintButton" + (i+1).ToString()).FindChild("BG/PaintPreviewFrame/PaintPreview").GetComponent<UISprite>();
+			paintPreviews[i] = transform.FindChild ("Main Widget/CarContainer/ScrollViewContainer/Scroll View/CarPaintContainer").FindChild("PaintButton" + (i+1).ToString()).FindChild("BG/PaintPreviewFrame/PaintPreview").GetComponent<UISprite>();
 		}
 		
 		// Caches the sprite and frame of Color1 to Color9 at indexes 0 to 8.
@@ -277,10 +277,10 @@ public class MainMenuGUI : MonoBehaviour
 		
 		// Each block starts a panel's come-in, tracks its finish list and adds a one-shot
 		// AnimFinish, so the list empties when that animation ends.
-		HeaderContainerAnim h = transform.FindChild("Main Widget/HeaderContainer").GetComponent<HeaderContainerAnim>();
-		h.ComeIn(false);
-		animationLists.Add(h.onFinishedAnimation);
-		EventDelegate.Add(h.onFinishedAnimation, AnimFinish, true);
+		HeaderContainerAnim headerAnim = transform.FindChild("Main Widget/HeaderContainer").GetComponent<HeaderContainerAnim>();
+		headerAnim.ComeIn(false);
+		animationLists.Add(headerAnim.onFinishedAnimation);
+		EventDelegate.Add(headerAnim.onFinishedAnimation, AnimFinish, true);
 		
 		CarViewContainerAnim cv = transform.FindChild("Main Widget/CarContainer/CarViewContainer").GetComponent<CarViewContainerAnim>();
 		cv.ComeIn(false);
@@ -304,20 +304,19 @@ public class MainMenuGUI : MonoBehaviour
 		EventDelegate.Add(bodyTuningBarAnim.onFinishedAnimation, AnimFinish, true); 
 		
 		//UPPER CONTAINER
-		CarPaintContainerAnim cup = transform.FindChild("Main Widget/CarContainer/ScrollViewContainer/Scroll View/CarPaintContainer").GetComponent<CarPaintContainerAnim>();
-		EventDelegate.Add(cup.onFinishedAnimation, AnimFinish, true); 
-		cup.ComeIn(true);
-		animationLists.Add(cup.onFinishedAnimation);
+		CarPaintContainerAnim paintContainerAnim = transform.FindChild("Main Widget/CarContainer/ScrollViewContainer/Scroll View/CarPaintContainer").GetComponent<CarPaintContainerAnim>();
+		EventDelegate.Add(paintContainerAnim.onFinishedAnimation, AnimFinish, true); 
+		paintContainerAnim.ComeIn(true);
+		animationLists.Add(paintContainerAnim.onFinishedAnimation);
 		
-		CarColorContainerAnim cuc = transform.FindChild("Main Widget/CarContainer/ScrollViewContainer/Scroll View/CarColorContainer").GetComponent<CarColorContainerAnim>();
-		EventDelegate.Add(cuc.onFinishedAnimation, AnimFinish, true); 
-		cuc.ComeIn(true);
-		animationLists.Add(cuc.onFinishedAnimation);
+		CarColorContainerAnim colorContainerAnim = transform.FindChild("Main Widget/CarContainer/ScrollViewContainer/Scroll View/CarColorContainer").GetComponent<CarColorContainerAnim>();
+		EventDelegate.Add(colorContainerAnim.onFinishedAnimation, AnimFinish, true); 
+		colorContainerAnim.ComeIn(true);
+		animationLists.Add(colorContainerAnim.onFinishedAnimation);
 		
-		Paginator p = transform.FindChild("Main Widget/CarContainer/ScrollViewContainer/Scroll View").GetComponent<Paginator>();
-		EventDelegate.Add(p.onFinishedAnimation, AnimFinish, true);
-		p.ComeIn(false);
-		animationLists.Add(p.onFinishedAnimation);
+		EventDelegate.Add(paginator.onFinishedAnimation, AnimFinish, true);
+		paginator.ComeIn(false);
+		animationLists.Add(paginator.onFinishedAnimation);
 		#endregion
 		
 		carselection.FadeTo(CarSelection.animActions.FadeIn, false);
@@ -499,10 +498,10 @@ public class MainMenuGUI : MonoBehaviour
 		mainWidgetController.HideWidget();
 		menuPlusController.HidePanel ();
 		
-		HeaderContainerAnim h = transform.FindChild("Main Widget/HeaderContainer").GetComponent<HeaderContainerAnim>();
-		EventDelegate.Add(h.onFinishedAnimation, AnimFinish, true); 
-		h.GoOutOptionButton(false);
-		animationLists.Add(h.onFinishedAnimation);
+		HeaderContainerAnim headerAnim = transform.FindChild("Main Widget/HeaderContainer").GetComponent<HeaderContainerAnim>();
+		EventDelegate.Add(headerAnim.onFinishedAnimation, AnimFinish, true); 
+		headerAnim.GoOutOptionButton(false);
+		animationLists.Add(headerAnim.onFinishedAnimation);
 		
 		CarViewContainerAnim cv = transform.FindChild("Main Widget/CarContainer").Find ("CarViewContainer").GetComponent<CarViewContainerAnim>();
 		EventDelegate.Add(cv.onFinishedAnimation, AnimFinish, true); 
@@ -574,10 +573,10 @@ public class MainMenuGUI : MonoBehaviour
 		
 		mainWidgetController.ShowWidget();
 		
-		HeaderContainerAnim h = transform.FindChild("Main Widget/HeaderContainer").GetComponent<HeaderContainerAnim>();
-		EventDelegate.Add(h.onFinishedAnimation, AnimFinish, true); 
-		h.ComeInOptionButton(false);
-		animationLists.Add(h.onFinishedAnimation);
+		HeaderContainerAnim headerAnim = transform.FindChild("Main Widget/HeaderContainer").GetComponent<HeaderContainerAnim>();
+		EventDelegate.Add(headerAnim.onFinishedAnimation, AnimFinish, true); 
+		headerAnim.ComeInOptionButton(false);
+		animationLists.Add(headerAnim.onFinishedAnimation);
 		
 		CarViewContainerAnim cv = transform.FindChild("Main Widget/CarContainer").Find ("CarViewContainer").GetComponent<CarViewContainerAnim>();
 		EventDelegate.Add(cv.onFinishedAnimation, delegate() { AnimFinish(); }, true); 
@@ -641,7 +640,7 @@ public class MainMenuGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Shows coins, the player level, and mission progress toward the next level. The casts make
+	/// Shows coins, the player level, and mission progress toward the next level. The cast makes
 	/// the division floating point, so 3 completed of 10 required gives 0.3 instead of integer 0.
 	/// </summary>
 	public void UpdateMission()
@@ -652,7 +651,7 @@ public class MainMenuGUI : MonoBehaviour
 		}
 
         playerLevelLabel.text = Profile.Instance.data.playerLevel.ToString();
-        levelBar.value = (float)Profile.Instance.data.completedMissionsCount / (float)Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel);
+        levelBar.value = (float)Profile.Instance.data.completedMissionsCount / Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel);
 	}
 	#endregion
 	
@@ -683,27 +682,27 @@ public class MainMenuGUI : MonoBehaviour
 	
 	/// <summary>
 	/// Handles engine, body and running gear in turn. For each it fetches the index range from the
-	/// tuning manager, feeds the bar slot, and sets the price text and colour. When current is
-	/// greater than max, an upgrade is offered at the price for level max + 1; otherwise the bar
+	/// tuning manager, feeds the bar slot, and sets the price text and colour. When max is
+	/// greater than current, an upgrade is offered at the price for level current + 1; otherwise the bar
 	/// shows the maximized string. Cars the player does not own get NotAvailable colours.
 	/// </summary>
 	private void ResetTuningSliders ()
 	{
 		Logger.Log ("reset tuning sliders");
 
-        int min_range, current, max;
-		bool selected_car_player = Profile.Instance.data.playerCars.HasCar (selectedCarTuning.ID);
+        int min_range, max, current;
+		bool selectedCarOwned = Profile.Instance.data.playerCars.HasCar (selectedCarTuning.ID);
 
-        carselection.tuning_manager.GetTunningIndexRange(TuningType.Engine, selectedCarTuning, out min_range, out current, out max);
+        carselection.tuning_manager.GetTunningIndexRange(TuningType.Engine, selectedCarTuning, out min_range, out max, out current);
         // Engine indexes go to slot 0 raised by one. Body goes to slot 1 unchanged, and running
         // gear goes to slot 2 lowered by three.
-        tuningBars.SetRange(min_range+1, current+1, max+1, 0);
+        tuningBars.SetRange(min_range+1, max+1, current+1, 0);
 
-        if (selected_car_player == true)
+        if (selectedCarOwned == true)
         {
 			string message = Localization.Get ("MainMenuPanel.Tuning Slider.MAXIMIZED String");
-			int price =  TuningPrice.Instance.GetTopSpeedPriceForLevel(max+1);
-            if (current > max)
+			int price =  TuningPrice.Instance.GetTopSpeedPriceForLevel(current+1);
+            if (max > current)
             {
 				// The "0,0" format with the is-IS culture groups thousands with a period, so 12500
 				// shows as $12.500.
@@ -711,7 +710,7 @@ public class MainMenuGUI : MonoBehaviour
             }
             engineTuningBarAnim.SetPrice (message);
 			
-            if (current > max) // max level not left
+            if (max > current) // max level not left
             {
 				// Example: 900 coins against a price of 1000 gives -100, so the bar turns
 				// NotEnoughtMoney. At exactly 1000 coins the difference is 0 and the bar stays
@@ -727,20 +726,20 @@ public class MainMenuGUI : MonoBehaviour
         else
             engineTuningBarAnim.SetColors(CarTuningBarAnim.tColors.NotAvailable);
 
-        carselection.tuning_manager.GetTunningIndexRange(TuningType.Body, selectedCarTuning, out min_range, out current, out max);
-        tuningBars.SetRange(min_range, current, max, 1);
-        if (selected_car_player == true)
+        carselection.tuning_manager.GetTunningIndexRange(TuningType.Body, selectedCarTuning, out min_range, out max, out current);
+        tuningBars.SetRange(min_range, max, current, 1);
+        if (selectedCarOwned == true)
         {
 			string message = Localization.Get ("MainMenuPanel.Tuning Slider.MAXIMIZED String");
-            int price = TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(max + 1);
-            if (current > max)
+            int price = TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(current + 1);
+            if (max > current)
             {
 				message =  "$" + price.ToString("0,0",new System.Globalization.CultureInfo("is-IS"));
             }
             bodyTuningBarAnim.SetPrice (message);
 			
-			Logger.Log (Localization.Get ("MainMenuPanel.Tuning Slider.Body current String") + ":" + max + "; " + Localization.Get ("MainMenuPanel.Tuning Slider.Max String") + ":" + current);
-            if (current > max) // max level not left
+			Logger.Log (Localization.Get ("MainMenuPanel.Tuning Slider.Body current String") + ":" + current + "; " + Localization.Get ("MainMenuPanel.Tuning Slider.Max String") + ":" + max);
+            if (max > current) // max level not left
             {
 				if(Profile.Instance.data.total.coins-price < 0)
                 	bodyTuningBarAnim.SetColors (CarTuningBarAnim.tColors.NotEnoughtMoney);
@@ -754,18 +753,18 @@ public class MainMenuGUI : MonoBehaviour
             bodyTuningBarAnim.SetColors(CarTuningBarAnim.tColors.NotAvailable);
 
 
-        carselection.tuning_manager.GetTunningIndexRange(TuningType.RunningGear, selectedCarTuning, out min_range, out current, out max);
-        tuningBars.SetRange(min_range - 3, current - 3, max - 3, 2);
-        if (selected_car_player == true)
+        carselection.tuning_manager.GetTunningIndexRange(TuningType.RunningGear, selectedCarTuning, out min_range, out max, out current);
+        tuningBars.SetRange(min_range - 3, max - 3, current - 3, 2);
+        if (selectedCarOwned == true)
         {
 			string message = Localization.Get ("MainMenuPanel.Tuning Slider.MAXIMIZED String");
-            int price = TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(max + 1);
-            if (current > max)
+            int price = TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(current + 1);
+            if (max > current)
             {
 				message = "$" + price.ToString("0,0",new System.Globalization.CultureInfo("is-IS"));
             }
             runningGearTuningBarAnim.SetPrice (message);
-            if (current > max) // max level not left
+            if (max > current) // max level not left
             {
 				if(Profile.Instance.data.total.coins-price < 0)
                 	runningGearTuningBarAnim.SetColors (CarTuningBarAnim.tColors.NotEnoughtMoney);
@@ -786,8 +785,8 @@ public class MainMenuGUI : MonoBehaviour
 	/// </summary>
 	private void ResetPaintJobs ()
 	{
-		int PlayerCarID = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
-		if (PlayerCarID < 0)
+		int playerCarIndex = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
+		if (playerCarIndex < 0)
 		{ // car not owned
 			for (int i = 0; i < 4; i++)
 			{
@@ -819,10 +818,10 @@ public class MainMenuGUI : MonoBehaviour
 			}
 			return;
 		}
-		int value = Profile.Data.playerCars.cars[PlayerCarID].selected_paint_job;
+		int selectedPaintJob = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
 		// selected_paint_job is 0-based and SelectPaint takes a 1-based number, hence the +1.
 		// SelectPaint does nothing while a tracked animation runs.
-		SelectPaint(value+1);
+		SelectPaint(selectedPaintJob+1);
 		
 		for (int i = 0; i < 4; i++)
 		{ // car owned
@@ -835,14 +834,14 @@ public class MainMenuGUI : MonoBehaviour
                 case 51: paintPreviews[i].spriteName = "menu_content_paint_button_car4_" + i; break;
                 default: paintPreviews[i].spriteName = "menu_content_paint_button_car1_" + i; break;
             }
-			if (i == value)
+			if (i == selectedPaintJob)
 			{
 				paintPrices[i].text = Localization.Get ("MainMenuPanel.Tuning Slider.Equipped String");
 				paintPrices[i].color = Color.white;
                 paintPrices[i].gradientTop = gradientTop_Orange;
                 paintPrices[i].gradientBottom = gradientBottom_Orange;
 			}
-            else if (Profile.Data.playerCars.cars[PlayerCarID].paint_jobs[i] == true)
+            else if (Profile.Data.playerCars.cars[playerCarIndex].paint_jobs[i] == true)
             {
                 paintPrices[i].text = Localization.Get("MainMenuPanel.Tuning Slider.Use String");
                 paintPrices[i].color = Color.white;
@@ -885,19 +884,18 @@ public class MainMenuGUI : MonoBehaviour
 	/// </summary>
 	private int UpdateCarColorsGUI ()
 	{
-		int PlayerCarID = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
+		int playerCarIndex = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
 		int selected_car_color_id = 0;
-		if ( PlayerCarID >= 0 )
+		if ( playerCarIndex >= 0 )
 		{
-			selected_car_color_id = Profile.Data.playerCars.cars[PlayerCarID].selected_colors[Profile.Instance.data.playerCars.cars[PlayerCarID].selected_paint_job];
+			selected_car_color_id = Profile.Data.playerCars.cars[playerCarIndex].selected_colors[Profile.Instance.data.playerCars.cars[playerCarIndex].selected_paint_job];
 		} else {
 			selected_car_color_id = selectedCarTuning.Base_Color_Indexes_Per_Vinyl[0];
 		}
 		
 		for (int i = 0; i < 9; i++)
 		{
-			Color the_color = selectedCarTuning.carColors[i];
-			carColorSprites[i].color = the_color;
+			carColorSprites[i].color = selectedCarTuning.carColors[i];
 			if (selected_car_color_id == i)
 			{
 				carColorFrames[i].spriteName = "menu_colouring_button_selected";
@@ -935,30 +933,30 @@ public class MainMenuGUI : MonoBehaviour
 	
 	private void ChangePaintJobToBuy ()
 	{
-		int playerCarID = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
-		if ( playerCarID < 0 ) { return; }
+		int playerCarIndex = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
+		if ( playerCarIndex < 0 ) { return; }
 		
 		switch (productTypeForBuy)
 		{
 		case eProductTypes.Paintjob1:
-			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarID].selected_paint_job;
+			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
 			carselection.SetCarMaterial (0, false);
-			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarID].selected_paint_job]);
+			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarIndex].selected_paint_job]);
 			break;
 		case eProductTypes.Paintjob2:
-			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarID].selected_paint_job;
+			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
 			carselection.SetCarMaterial (1, false);
-			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarID].selected_paint_job]);
+			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarIndex].selected_paint_job]);
 			break;
 		case eProductTypes.Paintjob3:
-			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarID].selected_paint_job;
+			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
 			carselection.SetCarMaterial (2, false);
-			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarID].selected_paint_job]);
+			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarIndex].selected_paint_job]);
 			break;
 		case eProductTypes.Paintjob4:
-			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarID].selected_paint_job;
+			usedPaintJobBeforeBuyPopup = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
 			carselection.SetCarMaterial (3, false);
-			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarID].selected_paint_job]);
+			carselection.SetCarColor (selectedCarTuning.Base_Color_Indexes_Per_Vinyl[Profile.Instance.data.playerCars.cars[playerCarIndex].selected_paint_job]);
 			break;
 		}
 	}
@@ -994,7 +992,7 @@ public class MainMenuGUI : MonoBehaviour
 
 		purchaseCarButton.GetComponent<ShineAnim>().SetEnabled(false);
 		
-		CarClasses cls = CarClasses.Instance;
+		CarClasses carClasses = CarClasses.Instance;
 		
 		// play signs animation if were not running
         if (runningSignsAnimation == 0)
@@ -1042,7 +1040,7 @@ public class MainMenuGUI : MonoBehaviour
 			if (nextGUIAction == GUIActions.None)
 			    nextGUIAction = GUIActions.EnableCarSelector;
 			//animations handly by showsigns
-            CarClass selectedCarClass = cls.carClasses[selected.ID/10-1];
+            CarClass selectedCarClass = carClasses.carClasses[selected.ID/10-1];
             CarViewContainerAnim cvc = transform.FindChild("Main Widget/CarContainer").Find("CarViewContainer").GetComponent<CarViewContainerAnim>();
 			// Below the class's required level, the purchase button goes out and the unlock level
 			// is shown. Otherwise the price is filled in and the button comes in if it is hidden.
@@ -1136,8 +1134,8 @@ public class MainMenuGUI : MonoBehaviour
 	
 	/// <summary>
 	/// Opens the popup for the next body level only if all of these hold: no animation runs, the
-	/// car is owned, a level remains (current greater than max), and the coins cover the price for
-	/// level max + 1. If any check fails, the method returns without feedback.
+	/// car is owned, a level remains (max greater than current), and the coins cover the price for
+	/// level current + 1. If any check fails, the method returns without feedback.
 	/// </summary>
 	public void tapBuyBodyLevel()
 	{
@@ -1146,16 +1144,16 @@ public class MainMenuGUI : MonoBehaviour
 		// if we want keep tuning car blocked
 		if (car_purchase_mode) return;
 		
-		int min_range, current, max;
+		int min_range, max, current;
 		
-		carselection.tuning_manager.GetTunningIndexRange(TuningType.Body, selectedCarTuning, out min_range, out current, out max);
+		carselection.tuning_manager.GetTunningIndexRange(TuningType.Body, selectedCarTuning, out min_range, out max, out current);
         
 		// The maximized string is set first, but any path that reaches the popup replaces it with
 		// the price.
 		buypopupAnim.SetPrice (Localization.Get ("MainMenuPanel.Tuning Slider.MAXIMIZED String"));
 		
-		int price = TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(max + 1);
-        if (current > max)
+		int price = TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(current + 1);
+        if (max > current)
         {
 			buypopupAnim.SetPrice ( price.ToString("0,0",new System.Globalization.CultureInfo("is-IS")));
         }
@@ -1171,7 +1169,7 @@ public class MainMenuGUI : MonoBehaviour
 	
 	/// <summary>
 	/// Same checks as the body handler, using running-gear indexes and the turn-angle price for
-	/// level max + 1.
+	/// level current + 1.
 	/// </summary>
 	public void tapBuyRunningGearLevel ()
 	{
@@ -1180,13 +1178,13 @@ public class MainMenuGUI : MonoBehaviour
 		// if we want keep tuning car blocked
 		if (car_purchase_mode) return;
 		
-		int min_range, current, max;
-		carselection.tuning_manager.GetTunningIndexRange(TuningType.RunningGear, selectedCarTuning, out min_range, out current, out max);
+		int min_range, max, current;
+		carselection.tuning_manager.GetTunningIndexRange(TuningType.RunningGear, selectedCarTuning, out min_range, out max, out current);
 		buypopupAnim.SetPrice (Localization.Get ("MainMenuPanel.Tuning Slider.MAXIMIZED String"));
 		
 		
-		int price = TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(max + 1);
-		if (current > max)
+		int price = TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(current + 1);
+		if (max > current)
         {
 			buypopupAnim.SetPrice ( price.ToString("0,0",new System.Globalization.CultureInfo("is-IS")));
         }
@@ -1201,8 +1199,8 @@ public class MainMenuGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Same checks as the body handler, using engine indexes and the top-speed price for level max
-	/// + 1.
+	/// Same checks as the body handler, using engine indexes and the top-speed price for level
+	/// current + 1.
 	/// </summary>
 	public void tapBuyEngineLevel ()
 	{
@@ -1211,12 +1209,12 @@ public class MainMenuGUI : MonoBehaviour
 		// if we want keep tuning car blocked
 		if (car_purchase_mode) return;
 		
-		int min_range, current, max;
-		carselection.tuning_manager.GetTunningIndexRange(TuningType.Engine, selectedCarTuning, out min_range, out current, out max);
+		int min_range, max, current;
+		carselection.tuning_manager.GetTunningIndexRange(TuningType.Engine, selectedCarTuning, out min_range, out max, out current);
 		buypopupAnim.SetPrice (Localization.Get ("MainMenuPanel.Tuning Slider.MAXIMIZED String"));
 		
-		int price = TuningPrice.Instance.GetTopSpeedPriceForLevel(max + 1);
-		if (current > max)
+		int price = TuningPrice.Instance.GetTopSpeedPriceForLevel(current + 1);
+		if (max > current)
 		{
 			buypopupAnim.SetPrice ( price.ToString("0,0",new System.Globalization.CultureInfo("is-IS")));
 
@@ -1330,7 +1328,7 @@ public class MainMenuGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Deducts the price for level max + 1, then raises RunningLevel by turning_step divided by the
+	/// Deducts the price for level current + 1, then raises RunningLevel by turning_step divided by the
 	/// tuned plus stock maximum turn angle. Example: a step of 5 with tuned 10 and stock 90 adds
 	/// 0.05. If the selected car or its CarTuning is missing, the analytics event still fires, with
 	/// an empty dictionary.
@@ -1345,9 +1343,9 @@ public class MainMenuGUI : MonoBehaviour
 			CarTuning carTuning = Profile.Instance.selectedCar.GetComponent<CarTuning>();
 			if (carTuning != null)
 			{
-				int min_range, current, max;
-				carselection.tuning_manager.GetTunningIndexRange(TuningType.RunningGear, selectedCarTuning, out min_range, out current, out max);
-				int price = TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(max + 1);
+				int min_range, max, current;
+				carselection.tuning_manager.GetTunningIndexRange(TuningType.RunningGear, selectedCarTuning, out min_range, out max, out current);
+				int price = TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(current + 1);
 				Profile.Instance.data.total.coins -= price;
                 if(Pot)
                     Pot.text = Profile.Instance.data.total.coins.ToString();
@@ -1376,9 +1374,9 @@ public class MainMenuGUI : MonoBehaviour
 			CarTuning carTuning = Profile.Instance.selectedCar.GetComponent<CarTuning>();
 			if (carTuning != null)
 			{
-				int min_range, current, max;
-				carselection.tuning_manager.GetTunningIndexRange(TuningType.Body, selectedCarTuning, out min_range, out current, out max);
-				int price = TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(max + 1);
+				int min_range, max, current;
+				carselection.tuning_manager.GetTunningIndexRange(TuningType.Body, selectedCarTuning, out min_range, out max, out current);
+				int price = TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(current + 1);
 				Profile.Instance.data.total.coins -= price;
                 if(Pot)
                    Pot.text = Profile.Instance.data.total.coins.ToString();
@@ -1409,9 +1407,9 @@ public class MainMenuGUI : MonoBehaviour
 			CarTuning carTuning = Profile.Instance.selectedCar.GetComponent<CarTuning>();
 			if (carTuning != null)
 			{
-				int min_range, current, max;
-				carselection.tuning_manager.GetTunningIndexRange(TuningType.Engine, selectedCarTuning, out min_range, out current, out max);
-				int price = TuningPrice.Instance.GetTopSpeedPriceForLevel(max + 1);
+				int min_range, max, current;
+				carselection.tuning_manager.GetTunningIndexRange(TuningType.Engine, selectedCarTuning, out min_range, out max, out current);
+				int price = TuningPrice.Instance.GetTopSpeedPriceForLevel(current + 1);
 				Profile.Instance.data.total.coins -= price;
                 if (Pot)
                     Pot.text = Profile.Instance.data.total.coins.ToString();
@@ -1440,12 +1438,12 @@ public class MainMenuGUI : MonoBehaviour
 	/// </summary>
 	public void buyPaintjob (int PaintjobID)
 	{
-		int PlayerCarID = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
-		if ( PlayerCarID < 0 ) { return; }
+		int playerCarIndex = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
+		if ( playerCarIndex < 0 ) { return; }
 		
-		int selected_paint_job_id = Profile.Data.playerCars.cars[PlayerCarID].selected_paint_job;
+		int selected_paint_job_id = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
 		
-		if (Profile.Data.playerCars.cars[PlayerCarID].paint_jobs[selected_paint_job_id] )
+		if (Profile.Data.playerCars.cars[playerCarIndex].paint_jobs[selected_paint_job_id] )
 		{
 			paintPrices[selected_paint_job_id].text = Localization.Get ("MainMenuPanel.Tuning Slider.Use String");
 		}
@@ -1454,7 +1452,7 @@ public class MainMenuGUI : MonoBehaviour
             paintPrices[selected_paint_job_id].text = "$" + selectedCarTuning.CarPaintjobPrice.ToString("0,0",new System.Globalization.CultureInfo("is-IS"));
         }
 		
-		if ( ! Profile.Data.playerCars.cars[PlayerCarID].paint_jobs[PaintjobID-1] )
+		if ( ! Profile.Data.playerCars.cars[playerCarIndex].paint_jobs[PaintjobID-1] )
 		{ // not bought before
             Profile.Instance.data.total.coins -= selectedCarTuning.CarPaintjobPrice;
             if (Pot)
@@ -1614,8 +1612,8 @@ public class MainMenuGUI : MonoBehaviour
 		if (isRunningAnimation())
 			return;
 		
-		int playerCarID = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
-		if ( playerCarID < 0 ) { return; }
+		int playerCarIndex = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
+		if ( playerCarIndex < 0 ) { return; }
 		
 		carselection.SetCarColor (carColorNumber-1);
 		carselection.SaveShopCarColorInProfile ();
@@ -1634,13 +1632,13 @@ public class MainMenuGUI : MonoBehaviour
 		
 		eProductTypes type = eProductTypes.Paintjob1;
 		
-		int PlayerCarID = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
-		if ( PlayerCarID < 0 ) { return; }
+		int playerCarIndex = Profile.Data.playerCars.GetIndex(selectedCarTuning.ID);
+		if ( playerCarIndex < 0 ) { return; }
 		
-		if (Profile.Data.playerCars.cars[PlayerCarID].paint_jobs[paintjobNumber-1])
+		if (Profile.Data.playerCars.cars[playerCarIndex].paint_jobs[paintjobNumber-1])
 		{ // paintjob bought
-			int paintJobID = Profile.Data.playerCars.cars[PlayerCarID].selected_paint_job;
-			if (Profile.Data.playerCars.cars[PlayerCarID].paint_jobs[paintJobID])
+			int paintJobID = Profile.Data.playerCars.cars[playerCarIndex].selected_paint_job;
+			if (Profile.Data.playerCars.cars[playerCarIndex].paint_jobs[paintJobID])
 			{
 				paintPrices[paintJobID].text = Localization.Get ("MainMenuPanel.Tuning Slider.Use String");
 			} else {
@@ -1703,7 +1701,7 @@ public class MainMenuGUI : MonoBehaviour
 		if (tierUpgradeParticlePrefab != null)
 		{
             GameObject particle = Instantiate(tierUpgradeParticlePrefab, carTierLabel.transform.position, Quaternion.identity) as GameObject;
-            Destroy(particle.gameObject, 4.0f);
+            Destroy(particle, 4.0f);
 		}
 
     }

@@ -58,7 +58,7 @@ public class MainMenuPlusController : MonoBehaviour
             selectedCar = selected;
             int index = Profile.Instance.data.playerCars.GetIndex(Profile.Instance.data.playerCars.selectedCarID);
 
-            int id = (int)Profile.Instance.data.playerCars.selectedCarID / 10;
+            int carClass = Profile.Instance.data.playerCars.selectedCarID / 10;
             // An index past the array or an empty slot hides the button before the tier is read
             // below.
             if (Profile.Instance.data.playerCars.cars.Length <= index || Profile.Instance.data.playerCars.cars[index] == null)
@@ -67,7 +67,7 @@ public class MainMenuPlusController : MonoBehaviour
                 return;
             }
 
-            int carclastier = Profile.Instance.data.playerCars.cars[index].tierIncrement + id;
+            int carclastier = Profile.Instance.data.playerCars.cars[index].tierIncrement + carClass;
             if (carclastier < CarClasses.Instance.carClasses.Count)
             {
                 action = Actions.ShowUpgradeButton;
@@ -114,33 +114,33 @@ public class MainMenuPlusController : MonoBehaviour
                     // számítsuk ki az ár különbséget
                     int allTuningPrice = 0, max, min, nowLevel;
                     int index = Profile.Instance.data.playerCars.GetIndex(selectedCar.ID);
-                    int id = (int)Profile.Instance.data.playerCars.selectedCarID / 10;
-                    int carclastier = Profile.Instance.data.playerCars.cars[index].tierIncrement + id;
+                    int carClass = Profile.Instance.data.playerCars.selectedCarID / 10;
+                    int carclastier = Profile.Instance.data.playerCars.cars[index].tierIncrement + carClass;
 
                     // The coin cost starts as the price gap between class carclastier and the
                     // class below it; e.g. 50000 minus 30000 gives 20000. The gold index is
                     // clamped to 1 through the upgradeCosts length, so tier 0 uses the first entry
                     // and tiers past the end use the last.
                     upgradeMoney = CarSelection.Instance.cars[carclastier].tuning.CarPrice - CarSelection.Instance.cars[carclastier - 1].tuning.CarPrice;
-                    int tu = Mathf.Clamp(carclastier, 1, GameMode.upgradeCosts.Length);
-                    upgradeReputation = GameMode.upgradeCosts[tu - 1];
-                    // Every tuning type is walked, but only types 0, 1 and 2 add prices, for top
-                    // speed, piston capacity and turn angle. For each, levels from nowLevel + 1 up
-                    // to max are summed; e.g. nowLevel 3 and max 5 adds levels 4 and 5.
+                    int costTier = Mathf.Clamp(carclastier, 1, GameMode.upgradeCosts.Length);
+                    upgradeReputation = GameMode.upgradeCosts[costTier - 1];
+                    // Every tuning type is walked: Engine, Body and RunningGear add the prices for
+                    // top speed, piston capacity and turn angle. For each, levels from nowLevel + 1
+                    // up to max are summed; e.g. nowLevel 3 and max 5 adds levels 4 and 5.
                     for (int i = 0; i < System.Enum.GetNames(typeof(TuningType)).Length; i++)
                     {
                         CarSelection.Instance.tuning_manager.GetTunningIndexRange((TuningType)i, selectedCar, out min, out max, out nowLevel);
                         for (int j = nowLevel + 1; j <= max; j++)
                         {
-                            if (i == 0)
+                            if ((TuningType)i == TuningType.Engine)
                             {
                                 allTuningPrice += TuningPrice.Instance.GetTopSpeedPriceForLevel(j);
                             }
-                            else if (i == 1)
+                            else if ((TuningType)i == TuningType.Body)
                             {
                                 allTuningPrice += TuningPrice.Instance.GetMaxPistonCapacityPriceForLevel(j);
                             }
-                            else if (i == 2)
+                            else if ((TuningType)i == TuningType.RunningGear)
                             {
                                 allTuningPrice += TuningPrice.Instance.GetMaxTurnAnglePriceForLevel(j);
                             }

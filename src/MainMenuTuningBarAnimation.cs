@@ -18,15 +18,15 @@ public class MainMenuTuningBarAnimation : MonoBehaviour
     private float animationTime = 0.5f;
 
     /// <summary>
-    /// maxCount is the number of marks drawn so far, not the final length. Marks below minCount are
-    /// white, marks from minCount up to current are orange, and the rest are gray; e.g. maxCount 5,
+    /// markCount is the number of marks drawn so far, not the final length. Marks below minCount are
+    /// white, marks from minCount up to current are orange, and the rest are gray; e.g. markCount 5,
     /// minCount 1, current 3 gives white, orange, orange, gray, gray.
     /// </summary>
-    private string CreateTuningBarString(int maxCount, int minCount, int current)
+    private string CreateTuningBarString(int markCount, int minCount, int current)
     {
         StringBuilder result = new StringBuilder();
 
-        for (int i = 0; i < maxCount; i++)
+        for (int i = 0; i < markCount; i++)
         {
             if (i < minCount)
             {
@@ -61,9 +61,9 @@ public class MainMenuTuningBarAnimation : MonoBehaviour
             // marks show. The break comes after drawing, so the final frame always shows all
             // maxCount marks.
             float t = Mathf.InverseLerp(startTime, endTime, Time.time);
-            int value = (int)Mathf.Lerp(0f, maxCount, t);
+            int shownCount = (int)Mathf.Lerp(0f, maxCount, t);
 
-            label.text = CreateTuningBarString(value, minCount, current);
+            label.text = CreateTuningBarString(shownCount, minCount, current);
 
             if (t >= 1f)
             {
