@@ -13,7 +13,7 @@ public class ControlPanelController : MonoBehaviour
     private IngameGUI ingameGui;
 
     private void Awake()
-    {;
+    {
         mainWidget.gameObject.SetActive(false);
         ingameGui = FindObjectOfType<IngameGUI>();
     }

@@ -33,14 +33,14 @@ public class GUIRoot : MonoBehaviour {
 
     public static string FormatTime_2M_2S_1m(float t)
     {
-        int seconds = Mathf.FloorToInt(t);
-        // Holds tenths of a second. For t = 75.37: seconds is 75, this is 3, s is 15 and m is 1,
+        int totalSeconds = Mathf.FloorToInt(t);
+        // For t = 75.37: totalSeconds is 75, tenths is 3, seconds is 15 and minutes is 1,
         // giving the text "1:15.3".
-        int miliseconds = Mathf.FloorToInt((t - seconds) * 10);
+        int tenths = Mathf.FloorToInt((t - totalSeconds) * 10);
 
-        int s = seconds % 60;
-        int m = Mathf.FloorToInt(seconds / 60);
-        return string.Format("{0:0}:{1:00}.{2:0}", m, s, miliseconds);
+        int seconds = totalSeconds % 60;
+        int minutes = Mathf.FloorToInt(totalSeconds / 60);
+        return string.Format("{0:0}:{1:00}.{2:0}", minutes, seconds, tenths);
     }
 
 }

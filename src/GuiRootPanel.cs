@@ -11,5 +11,5 @@ public class GuiRootPanel
     public SceneType sceneType;
     public PanelName panelName;
     public bool onlyInDebugBuild;
-    public Vector2 localScale = new Vector3(1, 1, 1);
+    public Vector2 localScale = new Vector2(1, 1);
 }

@@ -69,7 +69,7 @@ public class GuiRootPanelLoader : MonoBehaviour
                     panel.transform.localScale = new Vector3(panelScenePro.localScale.x, panelScenePro.localScale.y, 1);
 
                     panel.transform.localPosition = Vector3.zero;
-                    panel.GetComponent<UIPanel>().SetAnchor(gameObject, 1, 1, 1, 1);
+                    panel.SetAnchor(gameObject, 1, 1, 1, 1);
                     // Strips the "(Clone)" suffix added on instantiation, so the object keeps the
                     // prefab's name, which GameUIPanels uses as its widget cache key.
                     panel.gameObject.name = panel.gameObject.name.Split('(')[0];

@@ -365,7 +365,7 @@ public class HeaderContainerAnim : MonoBehaviour
 		
         // Progress is missions done divided by the missions needed for the next level. For
         // example, 3 of 10 gives 0.3, and Update then animates the bar to that value.
-        SetLevelBar((float)Profile.Instance.data.completedMissionsCount / (float)Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel));
+        SetLevelBar((float)Profile.Instance.data.completedMissionsCount / Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel));
         SetLevel(Profile.Instance.data.playerLevel.ToString());
     }
 	

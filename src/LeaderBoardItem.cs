@@ -70,18 +70,18 @@ public class LeaderBoardItem : MonoBehaviour
     /// </summary>
     public void SetItemPosition(float position)
     {
-        Vector3 new_position = transform.localPosition;
-        transform.localPosition = new Vector3(new_position.x, position);
+        Vector3 current = transform.localPosition;
+        transform.localPosition = new Vector3(current.x, position);
     }
 
     public void StartTween(float delay)
     {
-        TweenPosition TP = gameObject.AddComponent<TweenPosition>();
-        TP.from = (transform.localPosition - new Vector3(-1800, 0, 0));
-        TP.to = transform.localPosition;
-        TP.style = UITweener.Style.Once;
-        TP.method = UITweener.Method.EaseOut;
-        TP.duration = 0.5f;
-        TP.delay = delay;
+        TweenPosition tween = gameObject.AddComponent<TweenPosition>();
+        tween.from = (transform.localPosition - new Vector3(-1800, 0, 0));
+        tween.to = transform.localPosition;
+        tween.style = UITweener.Style.Once;
+        tween.method = UITweener.Method.EaseOut;
+        tween.duration = 0.5f;
+        tween.delay = delay;
     }
 }

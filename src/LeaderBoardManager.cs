@@ -57,10 +57,10 @@ public class LeaderBoardManager : MonoBehaviour
     private GameObject item;
 
     /// <summary>
-    /// Local y of the template row, captured when scores arrive. Row n is placed at Y - 75 * (n -
-    /// 1), and Y stays 0 until the first refresh event.
+    /// Local y of the template row, captured when scores arrive. Row n is placed at
+    /// firstRowY - 75 * (n - 1), and firstRowY stays 0 until the first refresh event.
     /// </summary>
-    private float Y;
+    private float firstRowY;
 
     /// <summary>
     /// Every lookup uses a fixed child path under this object, so renaming one of these children
@@ -120,7 +120,7 @@ public class LeaderBoardManager : MonoBehaviour
         // Init runs on the template before its position is read, and that y becomes the top row's
         // y for every cloned row.
         item.GetComponent<LeaderBoardItem>().Init();
-        Y = item.transform.localPosition.y;
+        firstRowY = item.transform.localPosition.y;
         
         // do it
         selectTier( selectedTier );
@@ -139,10 +139,10 @@ public class LeaderBoardManager : MonoBehaviour
     /// <summary>
     /// SelectTier passes white for unselected tiers and black for the selected one.
     /// </summary>
-    private void setTierColor( UIButton tier, Color c )
+    private void setTierColor( UIButton tier, Color color )
     {
-        tier.gameObject.transform.FindChild( "TierLabel" ).GetComponent<UILabel>().color = c;
-        tier.gameObject.transform.FindChild( "TierNumber" ).GetComponent<UILabel>().color = c;
+        tier.gameObject.transform.FindChild( "TierLabel" ).GetComponent<UILabel>().color = color;
+        tier.gameObject.transform.FindChild( "TierNumber" ).GetComponent<UILabel>().color = color;
     }
 
     /// <summary>
@@ -434,14 +434,14 @@ public class LeaderBoardManager : MonoBehaviour
     /// rank, and returns null when a new row must be cloned. The component result is used without a
     /// null check, so every child must carry a LeaderBoardItem.
     /// </summary>
-    private LeaderBoardItem HasItem( int rank )
+    private LeaderBoardItem FindRow( int rank )
     {
         for ( int a = 0; a < LeaderBoard.transform.childCount; a++ )
         {
-            LeaderBoardItem comp = LeaderBoard.transform.GetChild(a).GetComponent<LeaderBoardItem>();
-            if ( comp.row_number == rank )
+            LeaderBoardItem row = LeaderBoard.transform.GetChild(a).GetComponent<LeaderBoardItem>();
+            if ( row.row_number == rank )
             {
-                return comp;
+                return row;
             }
         }
         return null;
@@ -452,30 +452,30 @@ public class LeaderBoardManager : MonoBehaviour
     {
         // Rows are cached by rank, so switching lists refills existing rows. Only a rank not seen
         // before clones a new row.
-        LeaderBoardItem comp = HasItem( rank );
+        LeaderBoardItem row = FindRow( rank );
 
-        if ( comp != null )
+        if ( row != null )
         {
             Logger.Log( item.transform.localPosition );
             Logger.Log( item.transform.localScale );
-            comp.SetPosition( rank.ToString() );
-            comp.SetDriverName( score.alias.ToUpperInvariant() );
-            comp.SetPoints( score.value.ToString() );
+            row.SetPosition( rank.ToString() );
+            row.SetDriverName( score.alias.ToUpperInvariant() );
+            row.SetPoints( score.value.ToString() );
 
             if ( score.its_my_score )
             {
                 // Background 2 marks the player's own row.
-                comp.SetBackground( 2 );
+                row.SetBackground( 2 );
             }
             else
             {
                 // Alternates backgrounds by rank: rank 1 gives 0, rank 2 gives 1 and rank 3 gives
                 // 0.
-                comp.SetBackground( ( rank - 1 ) % 2 );
+                row.SetBackground( ( rank - 1 ) % 2 );
             }
 
             // A reused row keeps its earlier position and is not tweened again.
-            comp.gameObject.SetActive( true );
+            row.gameObject.SetActive( true );
         }
         else
         {
@@ -493,13 +493,13 @@ public class LeaderBoardManager : MonoBehaviour
             go.name = go.name.Split( '(' )[ 0 ];
 
             // get the leaderboard item script
-            comp = go.GetComponent<LeaderBoardItem>();
+            row = go.GetComponent<LeaderBoardItem>();
 
-            // init the slider
-            comp.Init();
+            // look up the row's widgets
+            row.Init();
 
             // set the row
-            comp.row_number = rank;
+            row.row_number = rank;
 
             // concat rank to name
             go.name += rank;
@@ -507,23 +507,23 @@ public class LeaderBoardManager : MonoBehaviour
             // if the score is my set highlighted background (2), else set a background depending on the position (0 even (white), 1 odd (sky))
             if ( score.its_my_score )
             {
-                comp.SetBackground( 2 );
+                row.SetBackground( 2 );
             }
             else
             {
-                comp.SetBackground( ( rank - 1 ) % 2 );
+                row.SetBackground( ( rank - 1 ) % 2 );
             }
 
             // calculate y position
-            float newY = Y - ( 75f * ( rank - 1 ) );
+            float newY = firstRowY - ( 75f * ( rank - 1 ) );
 
-            // Example: with Y = 200, rank 1 sits at 200 and rank 4 at 200 - 225 = -25.
-            comp.SetItemPosition( newY );
-            comp.SetPosition( rank.ToString() );
-            comp.SetDriverName( score.alias.ToUpperInvariant() );
-            comp.SetPoints( score.value.ToString() );
+            // Example: with firstRowY = 200, rank 1 sits at 200 and rank 4 at 200 - 225 = -25.
+            row.SetItemPosition( newY );
+            row.SetPosition( rank.ToString() );
+            row.SetDriverName( score.alias.ToUpperInvariant() );
+            row.SetPoints( score.value.ToString() );
             // Only newly cloned rows tween in, and 0.85 is passed to StartTween.
-            comp.StartTween( .85f );
+            row.StartTween( .85f );
         }
 
         // Fills the own panel from this list entry. For world lists SelectTier later overwrites it

@@ -30,7 +30,7 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
 	private float animationEndTime;
     private float animationTime = 2f;
     private bool startLevelUpAnimation;
-    private bool isPlayinglevelUpSound = false;
+    private bool levelUpSoundPlayed = false;
     private float particleEffectTime;
 
     public static MissionDoneContainerLevelUpAnimation Instance {
@@ -50,23 +50,23 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
 		if(startLevelUpAnimation)
 		{
             var time = Time.time;
-			float sliderValue = Mathf.InverseLerp(animationStartTime, animationEndTime, time);
+			float progress = Mathf.InverseLerp(animationStartTime, animationEndTime, time);
 
-			progressbar.value =  Mathf.Lerp(actualGuiSliderValue, newGuiSliderValue, sliderValue);
+			progressbar.value =  Mathf.Lerp(actualGuiSliderValue, newGuiSliderValue, progress);
             // The effect starts particleEffect.duration before the end, and only when this fill
             // completes the ring; the sound plays once.
             if (particleEffectTime <= time && newGuiSliderValue > 0.99f)
             {
                 particleEffect.gameObject.SetActive(true);
-                if (!isPlayinglevelUpSound)
+                if (!levelUpSoundPlayed)
                 {
-                    isPlayinglevelUpSound = true;
+                    levelUpSoundPlayed = true;
                     SoundManager.Play("mission complited");
                 }
             }
 			// Treats 99% of the duration as finished, then commits the new fill as the starting
 			// value for the next animation.
-			if(sliderValue >= 0.99f)
+			if(progress >= 0.99f)
             {
                 startLevelUpAnimation = false;
 				actualGuiSliderValue = newGuiSliderValue;
@@ -96,9 +96,9 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
         data.Add("LEVEL", actualGuiLevelNumber.ToString());
         var coins = Profile.Instance.data.total.coins;
         // Rounds coins down to a thousand, e.g. 12345 is logged as 12000.
-        data.Add("COIN", ((int)coins - coins % 1000).ToString());
+        data.Add("COIN", (coins - coins % 1000).ToString());
         FlurryEventManager.LogEvent("LEVEL_UP", data);
-        Logger.Log("FLURRY_EVENT: LEVEL_UP { LEVEL=" + actualGuiLevelNumber.ToString() + "; COIN=" + ((int)coins - coins % 1000).ToString() + " }");
+        Logger.Log("FLURRY_EVENT: LEVEL_UP { LEVEL=" + actualGuiLevelNumber.ToString() + "; COIN=" + (coins - coins % 1000).ToString() + " }");
 
         // TUTORIAL : LEVELUP
         Profile.Instance.data.tutorialData.levelUp = true;
@@ -119,12 +119,12 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
 
     }
 
-	public void LevelUp(float time = 2f, int level = 1)
+	public void LevelUp(float time = 2f, int missionsAdded = 1)
 	{
         animationTime = time;
-        // Uses the count before incrementing, e.g. count 2, level 1 and 4 required gives 0.75, and
+        // Uses the count before incrementing, e.g. count 2, missionsAdded 1 and 4 required gives 0.75, and
         // the next call gives 1.0, which triggers NextLevel.
-        newGuiSliderValue = (actualGuiCompletedMissionsCount++ + level) / Profile.getRequirementsForNextLevel(actualGuiLevelNumber);
+        newGuiSliderValue = (actualGuiCompletedMissionsCount++ + missionsAdded) / Profile.getRequirementsForNextLevel(actualGuiLevelNumber);
 
         animationStartTime =  Time.time;
         animationEndTime = animationStartTime + animationTime;
@@ -141,7 +141,7 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
 
 		levelNumber.text = Profile.Instance.data.playerLevel.ToString();
 		// Computes the bar from saved profile data, then hides the bar again.
-		progressbar.value = (float)Profile.Instance.data.completedMissionsCount/(float)Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel);
+		progressbar.value = (float)Profile.Instance.data.completedMissionsCount/Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel);
 
 		progressbar.gameObject.SetActive(false);
 	}

@@ -30,7 +30,7 @@ public class MissionWidgetController : MainWidgetAnimationController
     private string missionTitleText1;
     private string missionTitleText2;
     private float timer;
-    private float missionTitleSwapSpeed = 2.0f;
+    private float missionTitleSwapInterval = 2.0f;
 
     public MainMenuBackButton mainMenuBackButton;
     public InGameResultsBackButton inGameBackButton;
@@ -95,7 +95,7 @@ public class MissionWidgetController : MainWidgetAnimationController
     public void UpdateMissionPanel()
     {
         // Resetting the timer and the flag restarts the title cycle from the first text.
-        timer = Time.time + missionTitleSwapSpeed;
+        timer = Time.time + missionTitleSwapInterval;
         missionTitleDefaultText = true;
 
         // missionTitleText1 is only loaded when missionTitle is assigned, while the second text is
@@ -111,16 +111,16 @@ public class MissionWidgetController : MainWidgetAnimationController
     }
 
     /// <summary>
-    /// Rows may be null to only refresh the mission strings and the level header. Both operands of
-    /// the progress division are cast to float, so 3 completed missions of a requirement of 5 gives
-    /// 0.6 rather than 0.
+    /// Rows may be null to only refresh the mission strings and the level header. The progress
+    /// division is done in float, so 3 completed missions of a requirement of 5 gives 0.6 rather
+    /// than 0.
     /// </summary>
     public static void UpdateMissions(UIWidget[] missions, UIWidget levelHeader = null)
     {
         if (levelHeader != null)
         {
             SetLevelNumber(Profile.Instance.data.playerLevel.ToString(), Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel), levelHeader);
-            SetLevelProgress(((float) Profile.Instance.data.completedMissionsCount / (float) Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel)), levelHeader);
+            SetLevelProgress(((float) Profile.Instance.data.completedMissionsCount / Profile.getRequirementsForNextLevel(Profile.Instance.data.playerLevel)), levelHeader);
         }
 
         // Exactly three slots are read. Null slots are skipped and their rows keep their previous
@@ -140,9 +140,9 @@ public class MissionWidgetController : MainWidgetAnimationController
         }
     }
 
-    private static void MissionUpdate(Mission target)
+    private static void MissionUpdate(Mission mission)
     {
-        target.createString();
+        mission.createString();
     }
 
     /// <summary>
@@ -196,11 +196,11 @@ public class MissionWidgetController : MainWidgetAnimationController
     /// of 5 selects mission_ring5 for both background and foreground. The atlas therefore needs one
     /// sprite for each requirement value in use.
     /// </summary>
-    private static void SetLevelNumber(string number, int progresIconType, UIWidget levelWidget)
+    private static void SetLevelNumber(string number, int requirementCount, UIWidget levelWidget)
     {
         levelWidget.transform.FindChild("LevelContainer/ProgressBar/LevelNumber").GetComponent<UILabel>().text = number;
-        levelWidget.transform.FindChild("LevelContainer/ProgressBar/Background").GetComponent<UISprite>().spriteName = "mission_ring" + progresIconType;
-        levelWidget.transform.FindChild("LevelContainer/ProgressBar/Foreground").GetComponent<UISprite>().spriteName = "mission_ring" + progresIconType;
+        levelWidget.transform.FindChild("LevelContainer/ProgressBar/Background").GetComponent<UISprite>().spriteName = "mission_ring" + requirementCount;
+        levelWidget.transform.FindChild("LevelContainer/ProgressBar/Foreground").GetComponent<UISprite>().spriteName = "mission_ring" + requirementCount;
     }
 
     private static void SetLevelProgress(float progress, UIWidget levelWidget)
@@ -227,7 +227,7 @@ public class MissionWidgetController : MainWidgetAnimationController
         // rather than catching up.
         if (Time.time > timer)
         {
-            timer = Time.time + missionTitleSwapSpeed;
+            timer = Time.time + missionTitleSwapInterval;
             SwapMissionTitleText();
         }
     }

@@ -44,7 +44,7 @@ public class PaginatorSizer : MonoBehaviour
         UIWidget scrollView = transform.FindChild( "Scroll View" ).GetComponent<UIWidget>();
 
         // hack: position scroll view at the parent position (so the scroll will ALLWAYS have the same position
-        Vector3 backup = widget.transform.position;
+        Vector3 parentPosition = widget.transform.position;
         
         // calcuate the new scrollView size
         scrollView.SetRect(
@@ -55,7 +55,7 @@ public class PaginatorSizer : MonoBehaviour
         );
 
         // position scrollview at parent position
-        scrollView.transform.position = backup;
+        scrollView.transform.position = parentPosition;
 
         // make scrollview positioned relatively to itself
         scrollView.transform.localPosition = new Vector3( scrollView.transform.localPosition.x + size.x, scrollView.transform.localPosition.y );

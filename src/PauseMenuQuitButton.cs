@@ -1,6 +1,6 @@
 /*
  * On press, restores normal time speed, plays the tap sound, resets the car class selection and
- * loads level 1.
+ * loads the main menu.
  */
 using UnityEngine;
 
@@ -16,7 +16,7 @@ public class PauseMenuQuitButton : MonoBehaviour
             SoundManager.PlayButtonTapSound();
 
             CarClasses.loadClass = -1;
-            LevelLoader.LoadLevel(1);
+            LevelLoader.LoadLevel(LevelLoader.MainMenu);
         }
     }
 }

@@ -37,7 +37,7 @@ public class ProgressBarWithArrows : MonoBehaviour
     /// bars show no arrows.
     /// </summary>
     public eDirections arrowDirection;
-    private UIProgressBar pb;
+    private UIProgressBar progressBar;
 
     private float actualValue = 1f;
     private float newValue = 1f;
@@ -60,7 +60,7 @@ public class ProgressBarWithArrows : MonoBehaviour
         // The last instance to wake takes over the static.
         Instance = this;
 
-        pb = GetComponent<UIProgressBar>();
+        progressBar = GetComponent<UIProgressBar>();
 
         if ( arrowDirection == eDirections.Right )
         {
@@ -70,7 +70,7 @@ public class ProgressBarWithArrows : MonoBehaviour
             arrow2Start = transform.FindChild( "Arrow2Start" ).GetComponent<UISprite>();
         }
 
-        pb.value = this.actualValue;
+        progressBar.value = this.actualValue;
         
     }
 
@@ -97,7 +97,7 @@ public class ProgressBarWithArrows : MonoBehaviour
         this.newValue = value;
         this.actualValue = value;
 
-        this.pb.value = this.actualValue;
+        this.progressBar.value = this.actualValue;
 
     }
 
@@ -119,13 +119,13 @@ public class ProgressBarWithArrows : MonoBehaviour
             }
 
             this.actualValue = this.actualValue + this.changeStep;
-            this.pb.value = this.actualValue;
+            this.progressBar.value = this.actualValue;
 
         }
         else
         {
             this.actualValue = this.newValue;
-            this.pb.value = this.actualValue;
+            this.progressBar.value = this.actualValue;
             this.changeStep = 0f;
         }
 

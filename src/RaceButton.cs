@@ -78,7 +78,7 @@ public class RaceButton : MonoBehaviour
             {
                 float entryCost = GameMode.nightRaceEntryCost;
                 var nightRaceIsAvailable = DailyEventController.Instance.IsNightRaceAvailable();
-                var coinsOk = false;
+                var canEnter = false;
                 string message = string.Empty;
 
                 if (nightRaceIsAvailable)
@@ -91,20 +91,20 @@ public class RaceButton : MonoBehaviour
                 }
 
                 // Entry needs both enough coins and an open night race.
-                coinsOk = Profile.Instance.data.total.coins >= entryCost && nightRaceIsAvailable;
+                canEnter = Profile.Instance.data.total.coins >= entryCost && nightRaceIsAvailable;
 
-                if (!coinsOk && nightRaceIsAvailable)
+                if (!canEnter && nightRaceIsAvailable)
                 {
                     message = Localization.Get("BuyPanel.Disabled Start Night Race.Description");
-                    string[] text = message.Split('|');
+                    string[] parts = message.Split('|');
                     // The localized text must contain a '|' where the shortfall goes, e.g. 300
                     // coins against a cost of 500 inserts 200.
-                    message = text[0] + (Mathf.Abs(Profile.Instance.data.total.coins - entryCost)) + text[1];
+                    message = parts[0] + (Mathf.Abs(Profile.Instance.data.total.coins - entryCost)) + parts[1];
                 }
 
                 // The first argument is true whenever the race can't start, whether it is closed
                 // or coins are short.
-                BuyPanelController.Instance.ShowPanel(!coinsOk, 
+                BuyPanelController.Instance.ShowPanel(!canEnter, 
                                                                   BuyPanelType.NightRace, 
                                                                   ((int)entryCost).ToString(), 
                                                                   message, 
@@ -115,7 +115,7 @@ public class RaceButton : MonoBehaviour
             {
                 // Resets the night-race settings so a normal race does not inherit them.
                 Profile.Instance.SetNightRace(false, 0, -1);
-                LevelLoader.LoadLevel(3, true);
+                LevelLoader.LoadLevel(LevelLoader.Game, true);
             }
         }
     }

@@ -104,7 +104,7 @@ public class Social : MonoBehaviour
 		// The casts truncate, so a distance of 1234.9 is submitted as 1234; money and tier are not
 		// sent.
 		PlayGameServices.submitScore(LeaderboardIDs.totalDistance, (long)distance, string.Empty);
-		PlayGameServices.submitScore(LeaderboardIDs.totalGold, (long)gold, string.Empty);
+		PlayGameServices.submitScore(LeaderboardIDs.totalGold, gold, string.Empty);
 	}
 
 	public void SendChallenge(float distance, int tier)

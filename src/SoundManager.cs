@@ -45,14 +45,14 @@ public class SoundManager : MonoBehaviour
         Play("button tap");
     }
 
-    public static void PlayGuiComeInSound(int i = 1)
+    public static void PlayGuiComeInSound(int variant = 1)
     {
-        Play("gui come in " + i);
+        Play("gui come in " + variant);
     }
 
-    public static void PlayGuiGoOutSound(int i = 1)
+    public static void PlayGuiGoOutSound(int variant = 1)
     {
-        Play("gui go out " + i);
+        Play("gui go out " + variant);
     }
 
     public static void PlayPopupSound()

@@ -27,7 +27,7 @@ public class SplashInitializer : MonoBehaviour {
         }
     }
     
-    public void OnApplicationFocus(bool paused) {
+    public void OnApplicationFocus(bool hasFocus) {
 		HideNavigationBar();
 	}
 

@@ -32,7 +32,7 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 	private float startTime;
 	private float endTime;
 	private float periodTimer;
-	private bool startAnimation = false;
+	private bool animating = false;
 	private bool newCar = false;
 	private int newCarID = -1;
 	private int tuningPage = 1;
@@ -101,16 +101,15 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 			newPeriod = false;
 			StartAnimation();
 		}
-		if (startAnimation)
+		if (animating)
 		{
             // Maps elapsed time to 0..1 over animationTime; for Right the value runs from 1 down
             // to 0.
             var value = (type == ArrowType.Right) ? 1f - Mathf.InverseLerp(startTime, endTime, Time.time) : Mathf.InverseLerp(startTime, endTime, Time.time);
 			scrollBar.value = value;
-            var scrollValue = value;
 			// At the end of a sweep, the next period is scheduled periodTime seconds later, and
 			// only once per sweep.
-			if (type == ArrowType.Right && scrollValue <= 0f || type == ArrowType.Left && scrollValue >= 1f) 
+			if (type == ArrowType.Right && value <= 0f || type == ArrowType.Left && value >= 1f) 
 			{
 				if (!newPeriod) 
 				{
@@ -120,23 +119,23 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 			} 
 			// Alpha peaks at 0.8 mid-sweep and falls to -0.2 at both ends, e.g. value 0.25 gives
 			// InverseLerp(1, 0.5, 0.75) - 0.2 = 0.3.
-			if (scrollValue < 0.5f)
+			if (value < 0.5f)
 			{
-				arrow.alpha = Mathf.InverseLerp(1f, 0.5f, Mathf.Abs(1f - scrollValue)) - 0.2f;
+				arrow.alpha = Mathf.InverseLerp(1f, 0.5f, Mathf.Abs(1f - value)) - 0.2f;
 			}
 			else
 			{
-				arrow.alpha = Mathf.InverseLerp(0f, 0.5f, Mathf.Abs(1f - scrollValue)) - 0.2f;
+				arrow.alpha = Mathf.InverseLerp(0f, 0.5f, Mathf.Abs(1f - value)) - 0.2f;
 			}
 		}
 		//tuning
-		if (Profile.Instance.data.tutorialData.nextTuning && positionType == PositionType.Tuning && !startAnimation
+		if (Profile.Instance.data.tutorialData.nextTuning && positionType == PositionType.Tuning && !animating
 		    && Profile.Instance.data.tutorialData.nextTuningPage != Paginator.GetActualPage())
 		{
 			// Rechecked every frame, so the hint restarts whenever the visible page differs from
 			// the saved target page.
 			NewTuning(Profile.Instance.data.tutorialData.nextTuningPage, Paginator.GetActualPage());
-		} else if (!Profile.Instance.data.tutorialData.nextTuning && positionType == PositionType.Tuning && startAnimation)
+		} else if (!Profile.Instance.data.tutorialData.nextTuning && positionType == PositionType.Tuning && animating)
 		{
 			StopAnimation();
 		}
@@ -226,7 +225,7 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 		}
 		// Sets the scroll bar to the sweep's starting end before Update begins interpolating.
 		scrollBar.value = type == ArrowType.Right ? 1f : 0f;
-		startAnimation = true;
+		animating = true;
 		startTime = Time.time;
 		endTime = startTime + animationTime;
 	}
@@ -236,7 +235,7 @@ public class TutorialSwipeAnimationController : MonoBehaviour {
 		if (arrow)
 			arrow.gameObject.SetActive(false);
 		scrollBar.value = type == ArrowType.Right ? 1f : 0f;
-		startAnimation = false;
+		animating = false;
 	}
 
 	public void ArrowActive (bool active)
