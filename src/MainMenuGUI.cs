@@ -683,8 +683,8 @@ public class MainMenuGUI : MonoBehaviour
 	/// <summary>
 	/// Handles engine, body and running gear in turn. For each it fetches the index range from the
 	/// tuning manager, feeds the bar slot, and sets the price text and colour. When max is
-	/// greater than current, an upgrade is offered at the price for level current + 1; otherwise the bar
-	/// shows the maximized string. Cars the player does not own get NotAvailable colours.
+	/// greater than current, an upgrade is offered at the price for level current + 1; otherwise
+	/// the bar shows the maximized string. Cars the player does not own get NotAvailable colours.
 	/// </summary>
 	private void ResetTuningSliders ()
 	{
@@ -1328,8 +1328,8 @@ public class MainMenuGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Deducts the price for level current + 1, then raises RunningLevel by turning_step divided by the
-	/// tuned plus stock maximum turn angle. Example: a step of 5 with tuned 10 and stock 90 adds
+	/// Deducts the price for level current + 1, then raises RunningLevel by turning_step divided by
+	/// the tuned plus stock maximum turn angle. Example: a step of 5 with tuned 10 and stock 90 adds
 	/// 0.05. If the selected car or its CarTuning is missing, the analytics event still fires, with
 	/// an empty dictionary.
 	/// </summary>

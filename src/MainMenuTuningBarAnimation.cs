@@ -18,9 +18,9 @@ public class MainMenuTuningBarAnimation : MonoBehaviour
     private float animationTime = 0.5f;
 
     /// <summary>
-    /// markCount is the number of marks drawn so far, not the final length. Marks below minCount are
-    /// white, marks from minCount up to current are orange, and the rest are gray; e.g. markCount 5,
-    /// minCount 1, current 3 gives white, orange, orange, gray, gray.
+    /// markCount is the number of marks drawn so far, not the final length. Marks below minCount
+    /// are white, marks from minCount up to current are orange, and the rest are gray; e.g.
+    /// markCount 5, minCount 1, current 3 gives white, orange, orange, gray, gray.
     /// </summary>
     private string CreateTuningBarString(int markCount, int minCount, int current)
     {

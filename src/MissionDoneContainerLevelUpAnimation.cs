@@ -122,8 +122,8 @@ public class MissionDoneContainerLevelUpAnimation : MonoBehaviour {
 	public void LevelUp(float time = 2f, int missionsAdded = 1)
 	{
         animationTime = time;
-        // Uses the count before incrementing, e.g. count 2, missionsAdded 1 and 4 required gives 0.75, and
-        // the next call gives 1.0, which triggers NextLevel.
+        // Uses the count before incrementing, e.g. count 2, missionsAdded 1 and 4 required gives
+        // 0.75, and the next call gives 1.0, which triggers NextLevel.
         newGuiSliderValue = (actualGuiCompletedMissionsCount++ + missionsAdded) / Profile.getRequirementsForNextLevel(actualGuiLevelNumber);
 
         animationStartTime =  Time.time;
